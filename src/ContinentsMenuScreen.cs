@@ -1,5 +1,5 @@
 #region Using Statements
-using Quavolio.Library;
+using Kali.Library;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

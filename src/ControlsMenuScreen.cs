@@ -1,6 +1,6 @@
 #region Using Statements
 using System;
-using Quavolio.Library;
+using Kali.Library;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

@@ -1085,6 +1085,26 @@ namespace TowerDefense
 
         #endregion
 
+        #region Enums
+
+        /// <summary>
+        /// The attack types a creep may be immune to, in the order of the Immune flags and of the
+        /// tower variations.
+        /// </summary>
+        public enum ImmuneAttributes
+        {
+            Laser,
+            Freeze,
+            Poison,
+            Air,
+            Rocket,
+            Magic,
+            Zone,
+            Black
+        }
+
+        #endregion
+
     }
 
     #endregion

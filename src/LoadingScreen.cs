@@ -135,7 +135,7 @@ namespace TowerDefense
                 Vector2 textPosition = (viewportSize - textSize) / 2;
 
                 // The text alpha follows this screen's transition, so LOADING fades in.
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
                                 
                 spriteBatch.Begin();
                 // A black fill covers the whole viewport behind the text.

@@ -117,7 +117,7 @@ namespace TowerDefense
 
             // Modify the alpha to fade text out during transitions.
             if (isSelected)
-                color = new Color(incSelectedColor, 0,0, screen.TransitionAlpha);
+                color = new Color(incSelectedColor, 0,0, (int)screen.TransitionAlpha);
             else
                 color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
 

@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Quavolio.Library;
+using Kali.Library;
 using Microsoft.Xna.Framework.Audio;
 
 namespace TowerDefense

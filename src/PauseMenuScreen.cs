@@ -1,4 +1,4 @@
-using Quavolio.Library;
+using Kali.Library;
 
 using Microsoft.Xna.Framework;
 

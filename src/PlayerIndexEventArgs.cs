@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
-using Quavolio.Library;
+using Kali.Library;
 
 namespace TowerDefense
 {

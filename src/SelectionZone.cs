@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework.Audio;
-using Quavolio.Library;
+using Kali.Library;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -350,10 +350,10 @@ namespace TowerDefense
                     // The scale makes the zone two tiles wide before the pulse. A 32-pixel tile
                     // and a 128-pixel texture give 0.5, up to 0.55 at full pulse.
                     spriteBatch.Draw(selectionZoneTexture, new Vector2(
-                        world.map.GetMouseCoordinates(world.SelectedPoint).X + Quavolio.Library.Map.GetTileSize / 2,
-                        world.map.GetMouseCoordinates(world.SelectedPoint).Y + Quavolio.Library.Map.GetTileSize / 2),
+                        world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
+                        world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
                         null, selectionColor, 0, new Vector2(textureSelection.Width / 2, textureSelection.Height / 2),
-                        (Quavolio.Library.Map.GetTileSize * 2f / textureSelection.Width) * scale, SpriteEffects.None, 0);
+                        (Kali.Library.Map.GetTileSize * 2f / textureSelection.Width) * scale, SpriteEffects.None, 0);
 
                     // Blocked placements show only the coloured zone. The ghost tower appears when
                     // the spot is free, even if it is unaffordable.
@@ -364,8 +364,8 @@ namespace TowerDefense
                             // The circle is drawn at native size for a range of 100; Range 150
                             // scales it by 1.5. It is shown only when placement is Accepted.
                             spriteBatch.Draw(textureCercle,
-                            new Vector2(world.map.GetMouseCoordinates(world.SelectedPoint).X + Quavolio.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Quavolio.Library.Map.GetTileSize / 2), null, selectionColor, 0,
+                            new Vector2(world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2), null, selectionColor, 0,
                            new Vector2(textureCercle.Width / 2f, textureCercle.Height / 2f),
                            (float)(Tower.Towers[(int)world.defenseManager.DefenseWanted].Range / 100f), SpriteEffects.None, 0);
                         }
@@ -377,20 +377,20 @@ namespace TowerDefense
                         // rotation for a ghost drawn at alpha 100 of 255.
                         Texture2D primaryTowerTexture = Tower.primaryTextures[tower.Variation];
                         spriteBatch.Draw(primaryTowerTexture, new Vector2(
-                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Quavolio.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Quavolio.Library.Map.GetTileSize / 2),
+                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
                             null, new Color(tower.Color, 100), 0,
                             new Vector2(primaryTowerTexture.Width / 2f, primaryTowerTexture.Height / 2f),
-                            Quavolio.Library.Map.GetTileSize * 2f / primaryTowerTexture.Width, SpriteEffects.None, 0);
+                            Kali.Library.Map.GetTileSize * 2f / primaryTowerTexture.Width, SpriteEffects.None, 0);
 
                         // Only the overlay takes the tower's rotation; the base stays fixed.
                         Texture2D overlayTowerTexture = Tower.overlayTextures[tower.Variation];
                         spriteBatch.Draw(overlayTowerTexture, new Vector2(
-                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Quavolio.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Quavolio.Library.Map.GetTileSize / 2),
+                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
                             null, new Color(Color.White, 100), tower.Rotation,
                             new Vector2(overlayTowerTexture.Width / 2f, overlayTowerTexture.Height / 2f),
-                            (Quavolio.Library.Map.GetTileSize * 2f / overlayTowerTexture.Width), SpriteEffects.None, 0);
+                            (Kali.Library.Map.GetTileSize * 2f / overlayTowerTexture.Width), SpriteEffects.None, 0);
 
                         
                         // Drawing the gold icon when the player can't afford the tower
@@ -400,10 +400,10 @@ namespace TowerDefense
                             // missing funds.
                             textureElementPrice = textureGold;
                             spriteBatch.Draw(textureElementPrice, new Vector2(
-                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Quavolio.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Quavolio.Library.Map.GetTileSize / 2),
+                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
                             null, Color.White, 0, new Vector2(textureElementPrice.Width / 2f, textureElementPrice.Height / 2f),
-                            (float)Quavolio.Library.Map.GetTileSize / (float)textureElementPrice.Width,
+                            (float)Kali.Library.Map.GetTileSize / (float)textureElementPrice.Width,
                             SpriteEffects.None, 0);
                         }
                     }
@@ -414,7 +414,7 @@ namespace TowerDefense
                     // A rock fills one cell, so the zone is one tile wide and is not pulse-scaled.
                     spriteBatch.Draw(textureSelectionUpdate, world.map.GetMouseCoordinates(world.SelectedPoint),
                         null, selectionColor, 0, new Vector2(textureSelectionUpdate.Width / 2, textureSelectionUpdate.Height / 2),
-                         (float)Quavolio.Library.Map.GetTileSize / (float)textureSelection.Width, SpriteEffects.None, 0);
+                         (float)Kali.Library.Map.GetTileSize / (float)textureSelection.Width, SpriteEffects.None, 0);
 
                     // This compares colours, not states. Only Accepted uses green, so every
                     // refusal hides the ghost rock.
@@ -423,7 +423,7 @@ namespace TowerDefense
                         spriteBatch.Draw(Rock.textureRock, world.map.GetMouseCoordinates(world.SelectedPoint), null,
                         new Color(Color.White, (byte)100), 0f,
                         new Vector2(Rock.textureRock.Width / 2f, Rock.textureRock.Height / 2f),
-                        (float)Quavolio.Library.Map.GetTileSize / (float)Rock.textureRock.Width, SpriteEffects.None, 0);
+                        (float)Kali.Library.Map.GetTileSize / (float)Rock.textureRock.Width, SpriteEffects.None, 0);
                     }
 
                     // Else if the player wants to build a bomb

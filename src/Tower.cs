@@ -521,28 +521,28 @@ namespace TowerDefense
 
                 switch (index)
                 {
-                    case (int)Variation.Laser:
+                    case (int)TowerDefense.Variation.Laser:
                         Towers[index].Weapon = new LaserWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Freeze:
+                    case (int)TowerDefense.Variation.Freeze:
                         Towers[index].Weapon = new FreezeWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Poison:
+                    case (int)TowerDefense.Variation.Poison:
                         Towers[index].Weapon = new PoisonWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Air:
+                    case (int)TowerDefense.Variation.Air:
                         Towers[index].Weapon = new AirWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Rocket:
+                    case (int)TowerDefense.Variation.Rocket:
                         Towers[index].Weapon = new RocketWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Magic:
+                    case (int)TowerDefense.Variation.Magic:
                         Towers[index].Weapon = new MagicWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Zone:
+                    case (int)TowerDefense.Variation.Zone:
                         Towers[index].Weapon = new ZoneWeapon(Towers[index]);
                         break;
-                    case (int)Variation.Black:
+                    case (int)TowerDefense.Variation.Black:
                         Towers[index].Weapon = new BlackWeapon(Towers[index]);
                         break;
                 }
@@ -552,7 +552,7 @@ namespace TowerDefense
             }
 
             // The zone tower image turn with the rotation barrel
-            overlaySpriteSheet[(int)Variation.Zone] = contentManager.Load<SpriteSheet>("Towers/zoneSpriteSheet");
+            overlaySpriteSheet[(int)TowerDefense.Variation.Zone] = contentManager.Load<SpriteSheet>("Towers/zoneSpriteSheet");
         }
 
         #endregion
