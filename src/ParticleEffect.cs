@@ -87,7 +87,10 @@ namespace TowerDefense
             if (contentManager == null)
                 throw new ArgumentNullException("contentManager");
 
-            XElement root = XDocument.Load(xmlPath).Root;
+            // The path is relative to the game's folder, as the content is.
+            XElement root;
+            using (System.IO.Stream stream = TitleContainer.OpenStream(xmlPath))
+                root = XDocument.Load(stream).Root;
             ParticleEffect effect = new ParticleEffect();
 
             effect.texture = contentManager.Load<Texture2D>(ReadString(root, "Texture", "Textures/Particles/particle"));

@@ -49,6 +49,7 @@ namespace TowerDefense
                     // inclusive.
                     projectile.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
                     creep.Touch(projectile);
+                    projectile.Touch(creep);
                 }
 			}
 

@@ -29,7 +29,8 @@ namespace TowerDefense.Tests
             }
         }
 
-        readonly string effectFile = Path.Combine(Path.GetTempPath(), "td-effect-" + Guid.NewGuid().ToString("N") + ".xml");
+        // Effect files are read relative to the game's folder, as World's are.
+        readonly string effectFile = "td-effect-" + Guid.NewGuid().ToString("N") + ".xml";
 
         public CollisionAndParticleTests()
         {
@@ -37,14 +38,14 @@ namespace TowerDefense.Tests
             Creep.ParticleEffectManager = null;
             LaserProjectile.ParticleEffectManager = null;
             // A stream of particles living half a second, released until Stop.
-            File.WriteAllText(effectFile,
+            File.WriteAllText(Path.Combine(AppContext.BaseDirectory, effectFile),
                 "<ParticleEffect><Rate>20</Rate><Duration>-1</Duration><LifeMin>0.5</LifeMin><LifeMax>0.5</LifeMax><SpeedMin>10</SpeedMin><SpeedMax>10</SpeedMax></ParticleEffect>");
         }
 
         public void Dispose()
         {
             CollisionManager.Collection.Clear();
-            File.Delete(effectFile);
+            File.Delete(Path.Combine(AppContext.BaseDirectory, effectFile));
         }
 
         static Creep NewCreep(Vector2 position)
