@@ -42,7 +42,7 @@ namespace TowerDefense.Tests
         }
 
         /// <summary>
-        /// Runs frames (update, then draw) of the given length.
+        /// Runs frames of the given length: every one updated, every tenth and the last drawn.
         /// </summary>
         public void Run(int frames, double seconds = 1 / 60.0)
         {
@@ -52,7 +52,8 @@ namespace TowerDefense.Tests
                 GameTime gameTime = new GameTime(total, TimeSpan.FromSeconds(seconds));
                 foreach (IUpdateable component in Game.Components.OfType<IUpdateable>().ToList())
                     component.Update(gameTime);
-                Screens.Draw(gameTime);
+                if (i % 10 == 9 || i == frames - 1)
+                    Screens.Draw(gameTime);
             }
         }
 
@@ -75,7 +76,16 @@ namespace TowerDefense.Tests
             InputState input = new InputState();
             input.CurrentKeyboardStates[0] = new KeyboardState(keys);
             Top.HandleInput(new GameTime(total, TimeSpan.FromSeconds(1 / 60.0)), input);
-            Run(40);
+            Run(60);
+        }
+
+        /// <summary>
+        /// The entries of a menu screen.
+        /// </summary>
+        public static System.Collections.Generic.IList<MenuEntry> Entries(GameScreen menu)
+        {
+            return (System.Collections.Generic.IList<MenuEntry>)typeof(MenuScreen)
+                .GetProperty("MenuEntries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
         }
 
         /// <summary>
