@@ -105,6 +105,21 @@ namespace TowerDefense.Tests
         }
 
         /// <summary>
+        /// Plays Now, Americas, the first map, at the difficulty the given number of entries
+        /// down (Normal, Easy), and waits for the level to come on.
+        /// </summary>
+        public World StartLevel(int difficultyDown)
+        {
+            ToMainMenu();
+            Choose(1);
+            Choose(0);
+            Choose(0);
+            Choose(difficultyDown);
+            Run(120);
+            return Assert.IsType<World>(Top);
+        }
+
+        /// <summary>
         /// Moves the menu cursor down the given number of entries and selects.
         /// </summary>
         public void Choose(int entriesDown)

@@ -15,7 +15,7 @@ namespace TowerDefense.Tests
     {
         readonly GameHarness game = GameHarness.Instance;
 
-        static string Message(GameScreen box)
+        internal static string Message(GameScreen box)
         {
             return (string)typeof(MessageBoxScreen).GetField("message", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
         }
