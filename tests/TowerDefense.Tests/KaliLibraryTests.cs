@@ -174,11 +174,11 @@ namespace TowerDefense.Tests
         [Fact]
         public void ScreenManager_GivesInputToTheTopScreen_AndRemovesAnExitingScreenAfterItsTransition()
         {
-            // The screen manager reads the mouse through the game window, so a Game is made
-            // (under xvfb-run on a machine without a display). It is never run or initialized,
-            // so no content is loaded.
-            using (Microsoft.Xna.Framework.Game game = new Microsoft.Xna.Framework.Game())
+            // The screen manager reads the mouse through the game window, so it is given the
+            // tests' one game (disposing a game of its own would close the sound device). This
+            // manager is never initialized, so it loads no content.
             {
+                Microsoft.Xna.Framework.Game game = GameHarness.Instance.Game;
                 ScreenManager manager = new ScreenManager(game);
                 GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.1));
 

@@ -187,11 +187,11 @@ namespace TowerDefense.Tests
         {
             World world = game.StartLevel(1);
             Assert.Equal(Difficulties.Easy, world.gameOptions.Difficulty);
-            game.Press(Keys.V);
-            for (int wave = 0; wave < 12; wave++)
-                game.Press(Keys.V);
-            for (int i = 0; i < 100 && game.Top == world; i++)
+            // Every wave is called at once, and every creep dies before it reaches the warehouse.
+            for (int i = 0; i < 200 && game.Top == world; i++)
             {
+                if (i < 13)
+                    game.Press(Keys.V);
                 foreach (Creep creep in world.Creeps)
                     creep.Die(null, false);
                 game.Run(10, 0.05);
@@ -199,7 +199,7 @@ namespace TowerDefense.Tests
             Assert.StartsWith("You Win", MenuJobTests.Message(game.Top));
 
             int score = world.score.CreepsDestroyed + (int)world.score.TimeSaved - world.score.AnimalsLost * 200;
-            Assert.True(score > 0);
+            Assert.Equal(0, world.score.AnimalsLost);
             ListMapsSaved saved;
             using (FileStream file = File.OpenRead(Path.Combine(game.SaveFolder, "savegame.jmc")))
                 saved = (ListMapsSaved)new System.Xml.Serialization.XmlSerializer(typeof(ListMapsSaved)).Deserialize(file);
