@@ -129,13 +129,13 @@ namespace TowerDefense
 
 
             // D or the right shoulder button both count, and only on the frame the press begins;
-            // the branch currently does nothing.
+            // it switches the view between the stats and the waves.
             if (input.IsNewKeyPress(Keys.D, ControllingPlayer, out Player) ||
 
                 input.IsNewButtonPress(Buttons.RightShoulder, ControllingPlayer, out Player))
 
             {
-
+                world.currentDisplayType = world.currentDisplayType == World.DisplayTypes.Waves ? World.DisplayTypes.Stats : World.DisplayTypes.Waves;
             }
 
         }

@@ -144,6 +144,7 @@ namespace TowerDefense.Tests
             game.Press(Keys.V);
             game.Press(Keys.D);
             Assert.Equal(World.Modes.View, world.currentMode);
+            Assert.Equal(World.DisplayTypes.Stats, world.currentDisplayType);
 
             // The first wave lasts 25 s; about 2 s have run, and it is wave 1 of the level.
             game.Press(Keys.V);
