@@ -42,6 +42,7 @@ namespace TowerDefense
         private bool emitting;
         private float emitTimeRemaining;
         private float releaseRemainder;
+        private int burstRemaining;
         private Vector2 position;
         private GameplayObject followObject;
         #endregion
@@ -167,7 +168,8 @@ namespace TowerDefense
         #region Methods
         /// <summary>
         /// Start the effect at a point, or behind an object when followObject is not null.
-        /// The burst is released at once; the stream runs for the duration.
+        /// The burst is released at the first update, where a followed object is by then; the
+        /// stream runs for the duration.
         /// </summary>
         public void Start(Vector2 position, GameplayObject followObject)
         {
@@ -179,9 +181,7 @@ namespace TowerDefense
             emitTimeRemaining = duration;
             emitting = true;
             active = true;
-
-            for (int i = 0; i < burst; i++)
-                Release();
+            burstRemaining = burst;
         }
 
         /// <summary>
@@ -196,6 +196,7 @@ namespace TowerDefense
             if (immediately)
             {
                 particleCount = 0;
+                burstRemaining = 0;
                 active = false;
             }
         }
@@ -216,6 +217,9 @@ namespace TowerDefense
                 else
                     Stop(false);
             }
+
+            for (; burstRemaining > 0; burstRemaining--)
+                Release();
 
             // A negative duration releases until Stop is called.
             if (emitting && duration >= 0f)

@@ -37,9 +37,9 @@ namespace TowerDefense.Tests
             CollisionManager.Collection.Clear();
             Creep.ParticleEffectManager = null;
             LaserProjectile.ParticleEffectManager = null;
-            // A stream of particles living half a second, released until Stop.
+            // A burst of 3, then a stream of particles living half a second, released until Stop.
             File.WriteAllText(Path.Combine(AppContext.BaseDirectory, effectFile),
-                "<ParticleEffect><Rate>20</Rate><Duration>-1</Duration><LifeMin>0.5</LifeMin><LifeMax>0.5</LifeMax><SpeedMin>10</SpeedMin><SpeedMax>10</SpeedMax></ParticleEffect>");
+                "<ParticleEffect><Burst>3</Burst><Rate>20</Rate><Duration>-1</Duration><LifeMin>0.5</LifeMin><LifeMax>0.5</LifeMax><SpeedMin>10</SpeedMin><SpeedMax>10</SpeedMax></ParticleEffect>");
         }
 
         public void Dispose()
@@ -129,6 +129,14 @@ namespace TowerDefense.Tests
             creep.Position = new Vector2(50, 60);
             manager.Update(0.1f);
             Assert.Equal(new Vector2(50, 60), trail.Position);
+            // The burst and the stream leave from where the creep is at the first update (they
+            // move 10 px a second), not from where it was spawned.
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            int count = (int)typeof(ParticleEffect).GetField("particleCount", flags).GetValue(trail);
+            Particle[] particles = (Particle[])typeof(ParticleEffect).GetField("particles", flags).GetValue(trail);
+            Assert.Equal(5, count);
+            for (int i = 0; i < count; i++)
+                Assert.InRange(Vector2.Distance(particles[i].Position, new Vector2(50, 60)), 0f, 1.01f);
 
             creep.Die(null, true);
             creep.Position = new Vector2(90, 90);
