@@ -66,6 +66,14 @@ namespace TowerDefense
 
             base.LoadContent();
         }
+
+        /// <summary>
+        /// Releases what this screen's content manager loaded.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
         #region Handle Input
 
         /// <summary>

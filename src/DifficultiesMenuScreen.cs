@@ -41,6 +41,8 @@ namespace TowerDefense
             // Add entries to the menu.
             MenuEntries.Add(normalMenuEntry);
             MenuEntries.Add(easyMenuEntry);
+            MenuEntries.Add(expertMenuEntry);
+            MenuEntries.Add(backMenuEntry);
 
             // The stored difficulty is used directly as an index into MenuEntries.
             selectedEntry = (int) gameOption.Difficulty ;

@@ -149,11 +149,11 @@ namespace TowerDefense {
                 new Vector2(140, 480),
                 Color.White);
 
-            // The picture follows the highlighted menu entry. Only indices 0 to 4 have a picture,
-            // and any other selection draws none, so the default branch is never reached.
-            if (selectedEntry == 0 || selectedEntry == 1 || selectedEntry == 2 || selectedEntry == 3 || selectedEntry == 4) {
+            // The picture is the current page, set by selecting an entry or by left/right. Pages
+            // run from 0 to 4, so the default branch is never reached.
+            if (currentPage == 0 || currentPage == 1 || currentPage == 2 || currentPage == 3 || currentPage == 4) {
                 Texture2D tex;
-                switch (selectedEntry) {
+                switch (currentPage) {
                     case 0:
                         tex = help1Texture;
                         break;

@@ -68,8 +68,8 @@ namespace TowerDefense
             MenuEntries.Add(optionsMenuEntry);
             MenuEntries.Add(exitMenuEntry);
             
-            // Unsubscribing first keeps the handler from being attached twice to the static event
-            // when this screen is built again.
+            // Unsubscribing first keeps the handler from being attached twice to the static event;
+            // UnloadContent takes it off when the screen goes.
             StorageDevice.DeviceChanged -= this.StorageDevice_DeviceChanged;
             StorageDevice.DeviceChanged += this.StorageDevice_DeviceChanged;
         }
@@ -87,6 +87,16 @@ namespace TowerDefense
             base.LoadContent();
         }
 
+        /// <summary>
+        /// Releases the menu's content and its handler on the static device event, so a screen
+        /// that has gone is not kept alive by it.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            StorageDevice.DeviceChanged -= this.StorageDevice_DeviceChanged;
+            this.content.Unload();
+        }
+
         #endregion
 
         #region Update and Draw
@@ -99,8 +109,7 @@ namespace TowerDefense
         /// <param name="coveredByOtherScreen"></param>
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
-            // With no storage device chosen yet, a device selection screen is pushed, but only
-            // until a connected device has been seen once.
+            // With no storage device chosen yet, one device selection screen is pushed.
             if (this.ScreenManager.Device == null) // GameSave hasn't been chosen
             {
                 if (!this.once)
@@ -108,16 +117,17 @@ namespace TowerDefense
                     StorageScreen storage = new StorageScreen("Please select a device");
                     this.ScreenManager.Device = null;
                     this.ScreenManager.AddScreen(storage, ControllingPlayer);
+                    this.once = true;
                 }
             }
 
-            // Once a connected device exists, later frames with a null device no longer push
-            // another selection screen from here.
+            // The selection screen stays until a connected device is chosen, so later frames
+            // with a null device, or once a connected device exists, push no other one from here.
             if (this.ScreenManager.Device != null && this.ScreenManager.Device.IsConnected)
                 once = true;
 
-            // Options load only once per screen, on the first frame that has a device.
-            if (this.gameOptions == null && this.ScreenManager.Device != null)
+            // Options load only once per screen, on the first frame that has a connected device.
+            if (this.gameOptions == null && this.ScreenManager.Device != null && this.ScreenManager.Device.IsConnected)
             {
                 try
                 {

@@ -175,12 +175,14 @@ namespace TowerDefense
             // load saved file
             try
             {
-                // With no connected device MapsSaved stays null and no exception is raised, so
-                // drawing and selection would dereference a null list.
+                // With no connected device nothing can be read, so the maps are set up as on a
+                // first run below, without being saved.
                 if ((ScreenManager.Device != null) && (ScreenManager.Device.IsConnected))
                 {
                     MapsSaved = DoLoadGame(ScreenManager.Device);
                 }
+                else
+                    throw new Exception("No storage device");
             }
             catch (Exception)
             {
@@ -558,7 +560,19 @@ namespace TowerDefense
             // then written back.
             FileStream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
             XmlSerializer serial = new XmlSerializer(typeof(ListMapsSaved));
-            ListMapsSaved mapsSaved = (ListMapsSaved)serial.Deserialize(stream);
+            ListMapsSaved mapsSaved;
+            try
+            {
+                mapsSaved = (ListMapsSaved)serial.Deserialize(stream);
+            }
+            catch (Exception)
+            {
+                // A file that can't be read is closed with its container before the failure
+                // goes on to the caller.
+                stream.Close();
+                con.Dispose();
+                throw;
+            }
 
             // determine where
             Boolean done = false;
@@ -635,11 +649,19 @@ namespace TowerDefense
             FileStream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
             XmlSerializer serial = new XmlSerializer(typeof(ListMapsSaved));
 
-            // Read the data from the file.
-            ListMapsSaved mapsSaved = (ListMapsSaved)serial.Deserialize(stream);
-            stream.Close();
+            // Read the data from the file; a file that can't be read is still closed, so the
+            // caller can write it anew.
+            ListMapsSaved mapsSaved;
+            try
+            {
+                mapsSaved = (ListMapsSaved)serial.Deserialize(stream);
+            }
+            finally
+            {
+                stream.Close();
 
-            con.Dispose();
+                con.Dispose();
+            }
 
             return mapsSaved;
         }

@@ -224,9 +224,17 @@ namespace TowerDefense
             if (this.ScreenManager.Device != null && this.ScreenManager.Device.IsConnected)
             {
                 // Loading first keeps the stored continent and map from being overwritten by
-                // outdated values when opened from the main menu. This throws if the options file
-                // does not exist.
-                GameOption gameOptionTemp = DoLoadOptions(this.ScreenManager.Device);
+                // outdated values when opened from the main menu. With no readable options file
+                // (none saved yet), the current values are kept and saved.
+                GameOption gameOptionTemp;
+                try
+                {
+                    gameOptionTemp = DoLoadOptions(this.ScreenManager.Device);
+                }
+                catch (Exception)
+                {
+                    gameOptionTemp = this.gameOptions;
+                }
                 if (!base.IsPopup)
                 {
                     this.gameOptions.ContinentIndex = gameOptionTemp.ContinentIndex;
@@ -315,11 +323,18 @@ namespace TowerDefense
 
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(GameOption));
 
-            GameOption gameOptions = (GameOption)xmlSerializer.Deserialize(fileStream);
+            // A file that can't be read is still closed with its container.
+            GameOption gameOptions;
+            try
+            {
+                gameOptions = (GameOption)xmlSerializer.Deserialize(fileStream);
+            }
+            finally
+            {
+                fileStream.Close();
 
-            fileStream.Close();
-
-            container.Dispose();
+                container.Dispose();
+            }
 
             return gameOptions;
         }

@@ -127,6 +127,21 @@ namespace TowerDefense
 
 
 
+        /// <summary>
+        /// The maps list loaded for a restart is released with this screen.
+        /// </summary>
+        public override void UnloadContent()
+
+        {
+
+            if (content != null)
+
+                content.Unload();
+
+        }
+
+
+
         void QuitGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
 
         {

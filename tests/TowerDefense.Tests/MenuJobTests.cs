@@ -40,6 +40,16 @@ namespace TowerDefense.Tests
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) }, game.Screens.GetScreens().Select(s => s.GetType()));
             Assert.True(File.Exists(Path.Combine(game.SaveFolder, "saveoptions.jmc")));
             Assert.NotNull(AudioManager.introductionCue);
+
+            // While no device is chosen, the menu asks for one once, however many frames it runs.
+            game.Screens.Device = null;
+            MainMenuScreen menu = new MainMenuScreen(null);
+            game.Screens.AddScreen(menu, null);
+            menu.Update(new GameTime(), false, false);
+            menu.Update(new GameTime(), false, false);
+            Assert.Single(game.Screens.GetScreens().OfType<StorageScreen>());
+            game.Run(10);
+            Assert.NotNull(game.Screens.Device);
         }
 
         [Fact]
@@ -75,6 +85,8 @@ namespace TowerDefense.Tests
             game.Choose(0);                    // Resize Screen: 8 %
             Assert.False(AudioManager.PlayMusics);
             Assert.Equal(8f, game.Screens.TVResizer.Zoom);
+            // Back saves them even where no options file has been saved yet.
+            File.Delete(Path.Combine(game.SaveFolder, "saveoptions.jmc"));
             game.Press(Keys.Escape);
 
             GameOption saved = SavedOptions();
@@ -140,8 +152,11 @@ namespace TowerDefense.Tests
             game.ToMainMenu();
             game.Choose(1);
             Assert.IsType<ContinentsMenuScreen>(game.Top);
+            // A save file that can't be read is written anew.
+            File.WriteAllText(Path.Combine(game.SaveFolder, "savegame.jmc"), "not a save");
             game.Choose(0);
             Assert.IsType<MapMenuScreen>(game.Top);
+            Assert.Contains("<ListMapsSaved", File.ReadAllText(Path.Combine(game.SaveFolder, "savegame.jmc")));
             Assert.Equal(5, GameHarness.Entries(game.Top).Count);
 
             game.Choose(1);
@@ -149,9 +164,13 @@ namespace TowerDefense.Tests
             game.Press(Keys.Enter);
             game.Choose(4);
             Assert.IsType<DifficultiesMenuScreen>(game.Top);
+            Assert.Equal(new[] { "Normal", "Easy", "Expert", "Back" }, GameHarness.Entries(game.Top).Select(e => e.Text));
 
+            game.Choose(3);
+            Assert.IsType<MapMenuScreen>(game.Top);
             game.Press(Keys.Escape);
-            game.Press(Keys.Escape);
+            // With no device, the maps are offered as on a first run.
+            game.Screens.Device = null;
             game.Choose(1);
             game.Choose(0);
             Assert.StartsWith("Available only on FULL VERSION", Message(game.Top));
