@@ -45,9 +45,8 @@ namespace TowerDefense {
             base.Initialize();
         }
         public override void Update(GameTime gameTime) {
-            // Milliseconds is only the millisecond part of the TimeSpan (0 to 999), so a frame of
-            // one second or longer counts only its remainder.
-            float elapsedTime = gameTime.ElapsedGameTime.Milliseconds / 1000f;
+            // The whole frame time, a frame of one second or longer included.
+            float elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
             foreach (Cloud cloud in Clouds) {
                 cloud.Position += new Vector2(
                     elapsedTime*windDirection.X*windSpeed,

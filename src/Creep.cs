@@ -118,6 +118,11 @@ namespace TowerDefense
         private int freezeTimer = 0;
 
         /// <summary>
+        /// Speed of the creep while it is freezed.
+        /// </summary>
+        private int freezeSpeed;
+
+        /// <summary>
         /// Indicates if the creep is paralysed.
         /// </summary>
         protected bool isParalysed = false;
@@ -184,10 +189,10 @@ namespace TowerDefense
         public static Texture2D[][] overlayTextures = new Texture2D[levels][];    
         
         /// <summary>
-        /// All the pixel data of a creep or boss image by its variation
+        /// All the pixel data of a creep or boss image by its level and variation
         /// </summary>
         [ContentSerializerIgnore]
-        public static Color[][] Pixels;
+        public static Color[][][] Pixels;
 
         /// <summary>
         /// Participant's Color
@@ -392,18 +397,17 @@ namespace TowerDefense
                 //The angle between where we're facing and where we'd like to be facing.
                 cos = Vector2.Dot(targetNormal, vel);
                 // Acos needs an input in [-1, 1]; both vectors are unit length, so cos stays in
-                // range apart from float rounding.
-                angle = (float)Math.Acos(cos);
+                // range apart from float rounding, which the clamp takes off.
+                angle = (float)Math.Acos(MathHelper.Clamp(cos, -1f, 1f));
                 //Is the object facing left or right of the target position.
                 float sign = Vector2.Dot(targetNormal, axis) > 0 ? 1.0f : -1.0f;
 
                 //Rotate in the direction that is less. 
                 if (angle > 0.001f)
                 {
-                    // This turns at most 20 radians per second. When the sign is negative the Min
-                    // picks the negative step, so a left turn is not clamped by the angle; a full
-                    // step can overshoot and is corrected on the next frame.
-                    rotation += Math.Min(angle, sign * elapsedTime * 20.0f);
+                    // This turns at most 20 radians per second, on either side never more than
+                    // the angle left.
+                    rotation += sign * Math.Min(angle, elapsedTime * 20.0f);
                 }
             }
 
@@ -435,11 +439,10 @@ namespace TowerDefense
                 // after the timer goes below zero, not when it reaches exactly zero.
                 if (freezeTimer < 0)
                 {
-                    // Restoring initialSpeed also cancels any paralysis slowdown that is still
-                    // running, because both effects write to the same Speed.
-                    Speed = initialSpeed;
+                    // A creep still paralysed keeps its paralysis speed and the trail they share.
+                    Speed = isParalysed ? 1 : initialSpeed;
                     isFreezed = false;
-                    if (freezeTrailEffect != null)
+                    if (freezeTrailEffect != null && !isParalysed)
                         freezeTrailEffect.Stop(false);
                 }
                 else
@@ -449,16 +452,16 @@ namespace TowerDefense
             }
 
             // Paralysis reuses freezeTrailEffect, because a paralysing bomb spawns the freeze
-            // trail. Ending either effect stops the trail that the other one may share.
+            // trail. The trail is spawned by the first of the two effects and stopped by the
+            // last to end.
             if (isParalysed)
             {
                 if (paralyseTimer < 0)
                 {
-                    Speed = initialSpeed;
+                    // A creep still freezed goes back to its freeze speed.
+                    Speed = isFreezed ? freezeSpeed : initialSpeed;
                     isParalysed = false;
-                    // This stops whichever trail was spawned last, which may be the freeze trail
-                    // if a freeze hit after the paralysis began.
-                    if (freezeTrailEffect != null)
+                    if (freezeTrailEffect != null && !isFreezed)
                         freezeTrailEffect.Stop(false);
                 }
                 else
@@ -557,8 +560,8 @@ namespace TowerDefense
             int sameItem = 0;
 
             // With fewer than 7 nodes in total, 7 matches can never be reached, so short paths
-            // always return false. With a remainder, more than ten samples may be taken, so 7
-            // matches can be under 70%.
+            // always return false. With a remainder, more than ten samples may be taken; then 70%
+            // of them must match.
             for (int i = 0; i < sizeArrays; i += jump)
             {
                 // This uses PathReturnNode.Equals, so it matches by whatever equality that type
@@ -572,7 +575,8 @@ namespace TowerDefense
             //If more than 70% of the values are exactly the same
             //the we'll set it true
             //We can't check for all values or it will affect the performance much ..
-            if (sameItem < 7)
+            int samples = (sizeArrays + jump - 1) / jump;
+            if (sameItem < 7 || sameItem * 10 < samples * 7)
                 return false;
 
             return true;
@@ -800,10 +804,13 @@ namespace TowerDefense
 
                             //Set the amount of time it will be freezed.
                             freezeTimer = ((FreezeProjectile)target).FreezeTime;
-                            //Set the speed of the creep.
-                            Speed = (int)(initialSpeed * (1.0f - (float)(((FreezeProjectile)target).Damage / 100.0f)));
+                            //Set the speed of the creep; a paralysed creep takes it when the
+                            //paralysis ends, and already shows the trail.
+                            freezeSpeed = (int)(initialSpeed * (1.0f - (float)(((FreezeProjectile)target).Damage / 100.0f)));
+                            if (!isParalysed)
+                                Speed = freezeSpeed;
 
-                            if (ParticleEffectManager != null)
+                            if (ParticleEffectManager != null && !isParalysed)
                                 freezeTrailEffect = ParticleEffectManager.SpawnEffect(ParticleEffectType.FreezeTrail, this);
                         }
                     }
@@ -846,7 +853,8 @@ namespace TowerDefense
                         // paralysis or freeze ends.
                         Speed = 1;
 
-                        if (ParticleEffectManager != null)
+                        // A freezed creep already shows the trail.
+                        if (ParticleEffectManager != null && !isFreezed)
                             freezeTrailEffect = ParticleEffectManager.SpawnEffect(ParticleEffectType.FreezeTrail, this);
                     }
                     else
@@ -913,9 +921,8 @@ namespace TowerDefense
             Creeps[12] = contentManager.Load<List<Creep>>("Creeps/BossesLvl13");
             Creeps[13] = contentManager.Load<List<Creep>>("Creeps/BossesLvl14");
   
-            // Pixels is indexed only by variation, so later levels overwrite earlier ones at the
-            // same index. After loading, each slot holds the last level's data.
-            Pixels = new Color[variations][];
+            // Pixels is indexed by level, then variation, as the textures are.
+            Pixels = new Color[levels][][];
 
             // Load life bar texture.
             lifeTexture = contentManager.Load<Texture2D>("Textures/Creeps/Life");
@@ -927,6 +934,7 @@ namespace TowerDefense
             {
                 primaryTextures[i] = new Texture2D[variations];
                 overlayTextures[i] = new Texture2D[variations];
+                Pixels[i] = new Color[variations][];
 
                 if (Creeps[i] != null)
                 {
@@ -941,13 +949,13 @@ namespace TowerDefense
                         // Transparent primary pixels take the overlay pixel instead, combining
                         // both layers into one image. The overlay must be at least as large as the
                         // primary.
-                        Pixels[j] = new Color[primaryData.Length];
+                        Pixels[i][j] = new Color[primaryData.Length];
 
                         for (int n = 0; n < primaryData.Length; n++)
                         {
-                            Pixels[j][n] = primaryData[n];
+                            Pixels[i][j][n] = primaryData[n];
                             if (primaryData[n].A == 0)
-                                Pixels[j][n] = overlayData[n];
+                                Pixels[i][j][n] = overlayData[n];
                         }
                     }
                 }
@@ -965,8 +973,8 @@ namespace TowerDefense
         {
 
             // Setting XmlResolver to null stops external entities and DTDs from being fetched
-            // while the file is parsed. The reader is not disposed here.
-            XmlTextReader textReader = new XmlTextReader(theLevelFile);
+            // while the file is parsed. The reader is disposed when the method ends, or throws.
+            using XmlTextReader textReader = new XmlTextReader(theLevelFile);
             textReader.XmlResolver = null;
 
             // StartPoints is only appended to and is created only in LoadContent, so it must be

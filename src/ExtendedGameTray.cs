@@ -34,7 +34,9 @@ namespace TowerDefense
                     switch (sTag)
                     {
                         case "RowInfo":
-                            string elem = reader.ReadElementContentAsString();
+                            // ReadString stops on the row's end tag, so the loop's Read reaches
+                            // the next element even when no whitespace lies between them.
+                            string elem = reader.ReadString();
                             string[] elems = elem.Split(',');
                             for (int col = 0; col < elems.Length; col++)
                             {

@@ -52,9 +52,9 @@ namespace TowerDefense
             if (displayTransparentTimer > 0.0f)
             {
                 displayTransparentTimer = MathHelper.Max(displayTransparentTimer - elapsedTime, 0.0f);
-                // Alpha follows the remaining fade time. At 0.6 s it is 153, and it reaches 0 as
-                // the timer ends.
-                alpha = (byte)(255 * displayTransparentTimer);
+                // Alpha follows the share of fade time left: 255 as the fade starts, 0 as the
+                // timer ends.
+                alpha = (byte)(255 * displayTransparentTimer / initialDisplayTransparentTimer);
                 // Scale grows by 1 per second of fading, so it ends at 1.6. With a 0.6 s fade the
                 // cap of 5 is never reached.
                 scale = MathHelper.Min(1.0f + (initialDisplayTransparentTimer - displayTransparentTimer), 5.0f);

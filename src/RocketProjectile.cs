@@ -44,8 +44,13 @@ namespace TowerDefense
             // a turn from it.
             rotation += MathHelper.Pi;
 
+            // The cue is kept so that Die stops it.
             if (AudioManager.PlaySounds)
-              AudioManager.PlayCue("rocket");
+            {
+                rocketCue = AudioManager.GetCue("rocket");
+                if (rocketCue != null)
+                    rocketCue.Play();
+            }
 		}
 
         /// <summary>

@@ -180,8 +180,9 @@ namespace TowerDefense
                 // Angle formé par les vecteurs orientés sur la tour et vers le creep
                 Vector2 vectorCreep = Vector2.Normalize(target);
                 // Acos gives an angle from 0 to PI with no sign, so the turn direction has to come
-                // from the perpendicular test below.
-                float angleVectorHollowCode = (float)Math.Acos(Vector2.Dot(vectorCreep, vectorTower));
+                // from the perpendicular test below. Rounding can take the dot product of the two
+                // unit vectors past 1, hence the clamp.
+                float angleVectorHollowCode = (float)Math.Acos(MathHelper.Clamp(Vector2.Dot(vectorCreep, vectorTower), -1f, 1f));
 
                 // > vectorTowerChecked ou <
                 float sign = Vector2.Dot(vectorCreep, vectorTowerChecked) > 0 ? 1f : -1f;
@@ -189,10 +190,9 @@ namespace TowerDefense
                 // Smooth rotation, but slow
                 if (angleVectorHollowCode > 0.001f)
                 {
-                    // The turn speed is 5 radians per second. When the sign is negative, Min picks
-                    // the negative step, so a turn to the other side is never clamped by the
-                    // angle.
-                    rotation += Math.Min(angleVectorHollowCode, sign * elapsedTime * 5f);
+                    // The turn speed is 5 radians per second, on either side never more than the
+                    // angle left.
+                    rotation += sign * Math.Min(angleVectorHollowCode, elapsedTime * 5f);
                 }
 
                 // If the tower is about facing the creep

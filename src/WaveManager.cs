@@ -216,9 +216,10 @@ namespace TowerDefense
             if (input.IsNewKeyPress(Keys.Down, ControllingPlayer, out playerIndex) ||
                  input.IsNewButtonPress(Buttons.DPadDown, ControllingPlayer, out playerIndex))
             {
-                // The upper limit of 6 matches the seven preview slots Draw has (waves[1] to
-                // waves[7]).
-                if (cursorPosition < waves.Count && cursorPosition < 6)
+                // Row n shows waves[n + 1], so the cursor moves down only onto a wave that
+                // exists. The upper limit of 6 matches the seven preview slots Draw has (waves[1]
+                // to waves[7]).
+                if (cursorPosition + 2 < waves.Count && cursorPosition < 6)
                     cursorPosition++;  
             } 
 
@@ -251,7 +252,8 @@ namespace TowerDefense
                 spriteBatch.DrawString(WaveManager.gameFont, Time, position, Color.Orange);
             }
 
-            if (displayPopUp)
+            // The pop-up may still be fading when the last wave has gone.
+            if (displayPopUp && waves.Count != 0)
                 DrawWaveCreep(spriteBatch, waves[0], position, Color.White, alpha, true, false);
         }
 

@@ -386,10 +386,10 @@ namespace TowerDefense
         public override void UnloadContent()
         {
             // Arrête la musique
-            if (AudioManager.PlayMusics && AudioManager.gameCue != null)
+            if (AudioManager.gameCue != null)
             {
-                // The cue is stopped and released here, and the shared reference is cleared so the
-                // next screen does not reuse a disposed cue.
+                // The cue is stopped and released here, music on or off, and the shared reference
+                // is cleared so the next screen does not reuse a disposed cue.
                 AudioManager.gameCue.Stop(AudioStopOptions.Immediate);
                 AudioManager.gameCue.Dispose();
                 AudioManager.gameCue = null;
@@ -415,6 +415,12 @@ namespace TowerDefense
             particleEffectManager.UnregisterParticleEffect(ParticleEffectType.BlackExplosion);
             particleEffectManager.UnregisterParticleEffect(ParticleEffectType.BlackTrail);
             particleEffectManager.UnregisterParticleEffect(ParticleEffectType.ZoneExplosion);
+            particleEffectManager.UnregisterParticleEffect(ParticleEffectType.LaserExplosion);
+            particleEffectManager.UnregisterParticleEffect(ParticleEffectType.AirExplosion);
+            particleEffectManager.UnregisterParticleEffect(ParticleEffectType.AirTrail);
+            particleEffectManager.UnregisterParticleEffect(ParticleEffectType.MagicBomb);
+            particleEffectManager.UnregisterParticleEffect(ParticleEffectType.ParalysingBomb);
+            particleEffectManager.UnregisterParticleEffect(ParticleEffectType.NuclearBomb);
         }
 
 
@@ -829,6 +835,9 @@ namespace TowerDefense
                                 foreach (Rock rock in this.Rocks)
                                 {
                                     Vector2 newPosition = new Vector2(map.GetMouseCoordinates(this.SelectedPoint).X, map.GetMouseCoordinates(this.SelectedPoint).Y);
+                                    // As with towers, only the rock on the cursor tile stays
+                                    // selected.
+                                    rock.IsSelected = false;
                                     if (rock.Position.X == newPosition.X && rock.Position.Y == newPosition.Y)
                                     {
                                         rock.IsSelected = true;

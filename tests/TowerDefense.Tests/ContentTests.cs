@@ -33,5 +33,25 @@ namespace TowerDefense.Tests
             }
             content.Unload();
         }
+
+        [Fact]
+        public void MapLayer_ReadsEveryRow_AlsoWhenNoWhitespaceLiesBetweenThem()
+        {
+            ExtendedGameTray tray = new ExtendedGameTray { Width = 2, Height = 3, WidthTileSet = 64 };
+            tray.Area = new Ground[2][];
+            for (int x = 0; x < 2; x++)
+                tray.Area[x] = new[] { new Ground(), new Ground(), new Ground() };
+
+            using (System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(new System.IO.StringReader(
+                "<layer><RowInfo>1,-1</RowInfo><RowInfo>-1,2</RowInfo><RowInfo>3,4</RowInfo></layer>")))
+            {
+                reader.Read();
+                tray.LoadLayer3(reader);
+            }
+
+            Assert.Equal(new[] { 1, -1, 3 }, Creep.ArrayPoints[0]);
+            Assert.Equal(new[] { -1, 2, 4 }, Creep.ArrayPoints[1]);
+            Assert.Equal(4, tray.Area[1][2].LayoutDecoration);
+        }
     }
 }

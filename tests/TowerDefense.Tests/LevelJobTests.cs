@@ -33,6 +33,13 @@ namespace TowerDefense.Tests
             game.Run(500, 0.05);
             Assert.True(world.mapOptions.Lives < lives);
             Assert.True(world.score.AnimalsLost > 0);
+
+            // The last wave can end while the pop-up of the wave called before it still fades.
+            WaveManager.Waves.RemoveRange(1, WaveManager.Waves.Count - 2);
+            WaveManager.Waves[1].WaveInterval = 1;
+            game.Press(Keys.V);
+            game.Run(60);
+            Assert.True(world.waveManager.IsEmpty);
         }
 
         [Fact]
