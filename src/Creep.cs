@@ -55,7 +55,7 @@ namespace TowerDefense
         /// <summary>
         /// Direction from the creep towards the next node of its path
         /// </summary>
-        private Vector2 target = Vector2.Zero;
+        private Vector2 nextNodeDirection = Vector2.Zero;
         
         #endregion
 
@@ -195,7 +195,7 @@ namespace TowerDefense
         public static Color[][][] Pixels;
 
         /// <summary>
-        /// Participant's Color
+        /// Tint of the creep's primary texture, read from its content
         /// </summary>
         public Color Color;
 
@@ -332,7 +332,6 @@ namespace TowerDefense
         public void Update(World world, float elapsedTime)
         {
             //We'll get the current position of the creep and get its coordinates in the matrix of 32 by 32 pixels
-            Vector2 position = Position;
             // Position is in pixels; the path nodes are in grid cells, so the creep's pixel
             // position is mapped to its cell before comparing with the path.
             Point pos = world.map.GetAreaCoordinates((int)position.X, (int)position.Y);
@@ -360,14 +359,14 @@ namespace TowerDefense
                     // The next node toward the exit is at the lower index, because the path is
                     // stored end-first.
                     Point next = new Point(foundPath[IndexPosition - 1].PosX, foundPath[IndexPosition - 1].PosY);
-                    Vector2 m = world.map.GetMouseCoordinates(next);
+                    Vector2 nextPixel = world.map.GetMouseCoordinates(next);
                     
-                    target = new Vector2((float)(m.X - position.X), (float)(m.Y - position.Y));
+                    nextNodeDirection = new Vector2(nextPixel.X - position.X, nextPixel.Y - position.Y);
 
                     // Speed is used directly as the velocity magnitude, so a freeze or paralysis
                     // that lowers Speed slows movement in proportion.
-                    Vector2 normal = Vector2.Normalize(target);
-                    Velocity = (Vector2)(normal * (float)(Speed));
+                    Vector2 normal = Vector2.Normalize(nextNodeDirection);
+                    Velocity = normal * Speed;
                 }
                 else
                 {
@@ -377,7 +376,7 @@ namespace TowerDefense
 
             }
 
-            Vector2 vel;
+            Vector2 facing;
             Vector2 axis;
             Vector2 targetNormal;
             float cos;
@@ -385,17 +384,17 @@ namespace TowerDefense
 
 
             //Update rotation to face correct direction
-            if (target != Vector2.Zero)
+            if (nextNodeDirection != Vector2.Zero)
             {
                 //The direction this object is facing
-                vel = new Vector2((float)Math.Sin(rotation), -(float)Math.Cos(rotation));
+                facing = new Vector2((float)Math.Sin(rotation), -(float)Math.Cos(rotation));
                 //The orthogonal axis to where we're facing. 
-                axis = new Vector2(-vel.Y, vel.X);
+                axis = new Vector2(-facing.Y, facing.X);
 
-                //The normalised target
-                targetNormal = Vector2.Normalize(target);
+                //The normalised nextNodeDirection
+                targetNormal = Vector2.Normalize(nextNodeDirection);
                 //The angle between where we're facing and where we'd like to be facing.
-                cos = Vector2.Dot(targetNormal, vel);
+                cos = Vector2.Dot(targetNormal, facing);
                 // Acos needs an input in [-1, 1]; both vectors are unit length, so cos stays in
                 // range apart from float rounding, which the clamp takes off.
                 angle = (float)Math.Acos(MathHelper.Clamp(cos, -1f, 1f));
@@ -430,9 +429,8 @@ namespace TowerDefense
             this.lifeRectangle = new Rectangle(0, 0, (int)(lifeTexture.Width * lifePercent), lifeTexture.Height);
 
 
-            /*Make sure we always update the freeze timer even if the creep doesn't
-             * currently have a freeze attached. Once the timer has expired we remove the
-             * freeze attribute*/
+            /*The freeze timer counts down only while the creep is freezed. Once the
+             * timer has expired we remove the freeze attribute*/
             if (isFreezed)
             {
                 // The timer is checked before it is decremented, so the effect ends one frame
@@ -547,9 +545,9 @@ namespace TowerDefense
 
             //We'll convert them to arrays so we can get the items in the same order they 
             //were invoked by the creep when a new path is calculated
-            updatedPath.CopyTo(updatedPath.Count - Math.Min(updatedPath.Count, foundPath.Count), list1, 0, sizeArrays);
+            updatedPath.CopyTo(updatedPath.Count - sizeArrays, list1, 0, sizeArrays);
             // foundPath must be non-null here, or this throws.
-            foundPath.CopyTo(foundPath.Count - Math.Min(updatedPath.Count, foundPath.Count), list2, 0, sizeArrays);
+            foundPath.CopyTo(foundPath.Count - sizeArrays, list2, 0, sizeArrays);
 
             //Let's check 10% of the values of the list
             int dividedBy = 10;
@@ -722,7 +720,7 @@ namespace TowerDefense
                  
             //Draw body of the creep
 
-            //Primary texture is drawn with the color that this particular player has been assigned
+            //Primary texture is drawn with the creep's tint from its content
             tex = primaryTextures[Level - 1][variation];
             
             spriteBatch.Draw(tex, position, null,
@@ -806,7 +804,7 @@ namespace TowerDefense
                             freezeTimer = ((FreezeProjectile)target).FreezeTime;
                             //Set the speed of the creep; a paralysed creep takes it when the
                             //paralysis ends, and already shows the trail.
-                            freezeSpeed = (int)(initialSpeed * (1.0f - (float)(((FreezeProjectile)target).Damage / 100.0f)));
+                            freezeSpeed = (int)(initialSpeed * (1.0f - ((FreezeProjectile)target).Damage / 100.0f));
                             if (!isParalysed)
                                 Speed = freezeSpeed;
 
@@ -963,7 +961,7 @@ namespace TowerDefense
         }
 
         /// <summary>
-        /// Invoked before a level starts
+        /// Not called anywhere; World takes the points from the map.
         /// Loads the map points to an object
         /// that is latter used when certain levels want to spawn
         /// a creep on more than one start location in a level.   
@@ -977,8 +975,8 @@ namespace TowerDefense
             using XmlTextReader textReader = new XmlTextReader(theLevelFile);
             textReader.XmlResolver = null;
 
-            // StartPoints is only appended to and is created only in LoadContent, so it must be
-            // cleared between levels or points pile up.
+            // StartPoints is only appended to, never cleared. World replaces it with the map's
+            // list for each level.
             while (textReader.Read())
             {
 
@@ -990,7 +988,7 @@ namespace TowerDefense
                     switch (textReader.Name)
                     {
                         case "CREEPS":
-                            while (textReader.Read() && !(textReader.NodeType == XmlNodeType.EndElement && textReader.Name.Equals("CREEPS", System.StringComparison.OrdinalIgnoreCase)))
+                            while (textReader.Read() && !(textReader.NodeType == XmlNodeType.EndElement && textReader.Name.Equals("CREEPS", StringComparison.OrdinalIgnoreCase)))
                             { 
                                 if (textReader.NodeType == XmlNodeType.Element)
                                 {

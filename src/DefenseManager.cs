@@ -119,7 +119,7 @@ namespace TowerDefense
         /// </summary>
         public void Update(World world)
         {
-            // 建造防御与屏幕的选中点相关, buildWanted标记为真
+            // 建造防御与屏幕的选中点相关, buildAsked标记为真
             if (buildAsked)
             {
                 switch (world.currentDefenseType)
@@ -186,28 +186,28 @@ namespace TowerDefense
                             {
                                 // Which weapon a tower gets depends on its index in Tower.Towers;
                                 // an index above 7 gets no weapon here.
-                                case 0:
+                                case (int)Variation.Laser:
                                     tower.Weapon = new LaserWeapon(tower);
                                     break;
-                                case 1:
+                                case (int)Variation.Freeze:
                                     tower.Weapon = new FreezeWeapon(tower);
                                     break;
-                                case 2:
+                                case (int)Variation.Poison:
                                     tower.Weapon = new PoisonWeapon(tower);
                                     break;
-                                case 3:
+                                case (int)Variation.Air:
                                     tower.Weapon = new AirWeapon(tower);
                                     break;
-                                case 4:
+                                case (int)Variation.Rocket:
                                     tower.Weapon = new RocketWeapon(tower);
                                     break;
-                                case 5:
+                                case (int)Variation.Magic:
                                     tower.Weapon = new MagicWeapon(tower);
                                     break;
-                                case 6:
+                                case (int)Variation.Zone:
                                     tower.Weapon = new ZoneWeapon(tower);
                                     break;
-                                case 7:
+                                case (int)Variation.Black:
                                     tower.Weapon = new BlackWeapon(tower);
                                     break;
                             }
@@ -239,9 +239,9 @@ namespace TowerDefense
                                 //如果不是在空中飞行的
                                 if (!creep.IsAircraft)
                                 {
-                                    // b is the index of the creep's start point in StartPoints,
+                                    // startIndex is the index of the creep's start point in StartPoints,
                                     // and is used to choose the matching entry in FoundPaths.
-                                    int b = 0;
+                                    int startIndex = 0;
                                     foreach (Point point in Creep.StartPoints)
                                     {
                                         //更新她们的路径
@@ -250,9 +250,9 @@ namespace TowerDefense
                                             // A ground creep keeps the precomputed path for its
                                             // start point when it is still on it; otherwise it
                                             // works out its own path.
-                                            if (creep.IsOnSamePath(world, Creep.FoundPaths[b]))
+                                            if (creep.IsOnSamePath(world, Creep.FoundPaths[startIndex]))
                                             {
-                                                creep.foundPath = Creep.FoundPaths[b];
+                                                creep.foundPath = Creep.FoundPaths[startIndex];
                                             }
                                             else
                                             {
@@ -260,7 +260,7 @@ namespace TowerDefense
                                             }
                                             break;
                                         }
-                                        b++;
+                                        startIndex++;
                                     }
                                 }
 
@@ -276,7 +276,7 @@ namespace TowerDefense
                     // A rock blocks a single tile, so only SelectedPoint is tested.
                     case World.DefenseTypes.Block:
 
-                        //建石头之前设置成canBuild
+                        //建石头之前设置成buildAsked
                         if (world.selectionZone.BuildableState != SelectionZone.BuildableStates.Accepted)
                         {
                             buildAsked = false;

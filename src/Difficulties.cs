@@ -1,8 +1,8 @@
 namespace TowerDefense
 {
     /// <summary>
-    /// Indicates difficult configuration for drop and spawn rates which also effects the amount of
-    /// money the player is given by killing creeps.
+    /// Game difficulty. It scales creep life (WaveManager) and the final score, which is kept as
+    /// the best score for that difficulty (World).
     /// </summary>                
     public enum Difficulties
     {

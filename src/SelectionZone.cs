@@ -126,14 +126,14 @@ namespace TowerDefense
             // frame moves about 8.3 pixels. Stick Y is positive upwards, so it is subtracted.
             if (QuickMove)
             {
-                float amount = 500;
+                float cursorSpeed = 500;
 
                 // This is the same cell range as the stepwise limits in HandleInput: X from 2 to
                 // Width-4 and Y from 2 to Height-4. Nothing moves if the cursor starts outside it.
                 if (world.SelectedPoint.Y >= 2 && world.SelectedPoint.Y <= (world.map.Height - 4) && world.SelectedPoint.X >= 2 && world.SelectedPoint.X <= (world.map.Width - 4))
                 {
-                    PointLocation.X += LeftStick.X * amount * elapsedTime;
-                    PointLocation.Y -= LeftStick.Y * amount * elapsedTime;
+                    PointLocation.X += LeftStick.X * cursorSpeed * elapsedTime;
+                    PointLocation.Y -= LeftStick.Y * cursorSpeed * elapsedTime;
 
                     world.SelectedPoint = world.map.GetAreaCoordinates((int)PointLocation.X, (int)PointLocation.Y);
 
@@ -144,8 +144,8 @@ namespace TowerDefense
                     if (world.SelectedPoint.Y < 2 || world.SelectedPoint.Y > (world.map.Height - 4)
                         || world.SelectedPoint.X < 2 || world.SelectedPoint.X > (world.map.Width - 4))
                     {
-                        PointLocation.X -= LeftStick.X * amount * elapsedTime;
-                        PointLocation.Y += LeftStick.Y * amount * elapsedTime;
+                        PointLocation.X -= LeftStick.X * cursorSpeed * elapsedTime;
+                        PointLocation.Y += LeftStick.Y * cursorSpeed * elapsedTime;
 
                         world.SelectedPoint = world.map.GetAreaCoordinates((int)PointLocation.X, (int)PointLocation.Y);
 
@@ -187,7 +187,7 @@ namespace TowerDefense
                     }
 
                     // DefenseWanted is used directly as the tower index here.
-                    if (Tower.Towers[(int)world.defenseManager.DefenseWanted].Price <= world.mapOptions.Gold)
+                    if (Tower.Towers[world.defenseManager.DefenseWanted].Price <= world.mapOptions.Gold)
                     {
                         // We check if the selected point isn't part of the end base (where all creeps go)
                         if (IsInEndPointArea(world.SelectedPoint) ||
@@ -214,9 +214,9 @@ namespace TowerDefense
                         {
                             // Creeps are compared by the cell containing their pixel position. One
                             // creep in any of the four cells is enough to refuse.
-                            foreach (Creep Creep in world.Creeps)
+                            foreach (Creep creep in world.Creeps)
                             {
-                                Point localCreepPosition = world.map.GetAreaCoordinates((int)Creep.Position.X, (int)Creep.Position.Y);
+                                Point localCreepPosition = world.map.GetAreaCoordinates((int)creep.Position.X, (int)creep.Position.Y);
 
                                 if (world.SelectedPoint == localCreepPosition ||
                                     new Point(world.SelectedPoint.X + 1, world.SelectedPoint.Y) == localCreepPosition ||
@@ -228,7 +228,7 @@ namespace TowerDefense
                                     // This leaves only the loop; the case's break then ends the
                                     // switch with the creep state kept.
                                     break;
-                                };
+                                }
                             }
                         }
                     }
@@ -262,16 +262,16 @@ namespace TowerDefense
                         }
                         else
                         {
-                            foreach (Creep Creep in world.Creeps)
+                            foreach (Creep creep in world.Creeps)
                             {
-                                Point localCreepPosition = world.map.GetAreaCoordinates((int)Creep.Position.X, (int)Creep.Position.Y);
+                                Point localCreepPosition = world.map.GetAreaCoordinates((int)creep.Position.X, (int)creep.Position.Y);
 
                                 if (world.SelectedPoint == localCreepPosition)
                                 {
                                     selectionColor = CreepInTheSelectionZoneColor;
                                     BuildableState = BuildableStates.CreepInTheSelectionZone;
                                     break;
-                                };
+                                }
                             }
                         }
                     }
@@ -350,10 +350,10 @@ namespace TowerDefense
                     // The scale makes the zone two tiles wide before the pulse. A 32-pixel tile
                     // and a 128-pixel texture give 0.5, up to 0.55 at full pulse.
                     spriteBatch.Draw(selectionZoneTexture, new Vector2(
-                        world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
-                        world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
+                        world.map.GetMouseCoordinates(world.SelectedPoint).X + Map.GetTileSize / 2,
+                        world.map.GetMouseCoordinates(world.SelectedPoint).Y + Map.GetTileSize / 2),
                         null, selectionColor, 0, new Vector2(textureSelection.Width / 2, textureSelection.Height / 2),
-                        (Kali.Library.Map.GetTileSize * 2f / textureSelection.Width) * scale, SpriteEffects.None, 0);
+                        (Map.GetTileSize * 2f / textureSelection.Width) * scale, SpriteEffects.None, 0);
 
                     // Blocked placements show only the coloured zone. The ghost tower appears when
                     // the spot is free, even if it is unaffordable.
@@ -364,33 +364,33 @@ namespace TowerDefense
                             // The circle is drawn at native size for a range of 100; Range 150
                             // scales it by 1.5. It is shown only when placement is Accepted.
                             spriteBatch.Draw(textureCercle,
-                            new Vector2(world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2), null, selectionColor, 0,
+                            new Vector2(world.map.GetMouseCoordinates(world.SelectedPoint).X + Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Map.GetTileSize / 2), null, selectionColor, 0,
                            new Vector2(textureCercle.Width / 2f, textureCercle.Height / 2f),
-                           (float)(Tower.Towers[(int)world.defenseManager.DefenseWanted].Range / 100f), SpriteEffects.None, 0);
+                           Tower.Towers[world.defenseManager.DefenseWanted].Range / 100f, SpriteEffects.None, 0);
                         }
                         
                         // The primary texture is the one that contains the base of the tower that doesn't rotate
-                        Tower tower = (Tower)Tower.Towers[(int)world.defenseManager.DefenseWanted].Clone();
+                        Tower tower = (Tower)Tower.Towers[world.defenseManager.DefenseWanted].Clone();
 
                         // A clone of the catalogue tower supplies the variation, colour and
                         // rotation for a ghost drawn at alpha 100 of 255.
                         Texture2D primaryTowerTexture = Tower.primaryTextures[tower.Variation];
                         spriteBatch.Draw(primaryTowerTexture, new Vector2(
-                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
+                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Map.GetTileSize / 2),
                             null, new Color(tower.Color, 100), 0,
                             new Vector2(primaryTowerTexture.Width / 2f, primaryTowerTexture.Height / 2f),
-                            Kali.Library.Map.GetTileSize * 2f / primaryTowerTexture.Width, SpriteEffects.None, 0);
+                            Map.GetTileSize * 2f / primaryTowerTexture.Width, SpriteEffects.None, 0);
 
                         // Only the overlay takes the tower's rotation; the base stays fixed.
                         Texture2D overlayTowerTexture = Tower.overlayTextures[tower.Variation];
                         spriteBatch.Draw(overlayTowerTexture, new Vector2(
-                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
+                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Map.GetTileSize / 2),
                             null, new Color(Color.White, 100), tower.Rotation,
                             new Vector2(overlayTowerTexture.Width / 2f, overlayTowerTexture.Height / 2f),
-                            (Kali.Library.Map.GetTileSize * 2f / overlayTowerTexture.Width), SpriteEffects.None, 0);
+                            (Map.GetTileSize * 2f / overlayTowerTexture.Width), SpriteEffects.None, 0);
 
                         
                         // Drawing the gold icon when the player can't afford the tower
@@ -400,10 +400,10 @@ namespace TowerDefense
                             // missing funds.
                             textureElementPrice = textureGold;
                             spriteBatch.Draw(textureElementPrice, new Vector2(
-                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Kali.Library.Map.GetTileSize / 2,
-                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Kali.Library.Map.GetTileSize / 2),
+                            world.map.GetMouseCoordinates(world.SelectedPoint).X + Map.GetTileSize / 2,
+                            world.map.GetMouseCoordinates(world.SelectedPoint).Y + Map.GetTileSize / 2),
                             null, Color.White, 0, new Vector2(textureElementPrice.Width / 2f, textureElementPrice.Height / 2f),
-                            (float)Kali.Library.Map.GetTileSize / (float)textureElementPrice.Width,
+                            (float)Map.GetTileSize / (float)textureElementPrice.Width,
                             SpriteEffects.None, 0);
                         }
                     }
@@ -414,7 +414,7 @@ namespace TowerDefense
                     // A rock fills one cell, so the zone is one tile wide and is not pulse-scaled.
                     spriteBatch.Draw(textureSelectionUpdate, world.map.GetMouseCoordinates(world.SelectedPoint),
                         null, selectionColor, 0, new Vector2(textureSelectionUpdate.Width / 2, textureSelectionUpdate.Height / 2),
-                         (float)Kali.Library.Map.GetTileSize / (float)textureSelection.Width, SpriteEffects.None, 0);
+                         (float)Map.GetTileSize / (float)textureSelection.Width, SpriteEffects.None, 0);
 
                     // This compares colours, not states. Only Accepted uses green, so every
                     // refusal hides the ghost rock.
@@ -423,7 +423,7 @@ namespace TowerDefense
                         spriteBatch.Draw(Rock.textureRock, world.map.GetMouseCoordinates(world.SelectedPoint), null,
                         new Color(Color.White, (byte)100), 0f,
                         new Vector2(Rock.textureRock.Width / 2f, Rock.textureRock.Height / 2f),
-                        (float)Kali.Library.Map.GetTileSize / (float)Rock.textureRock.Width, SpriteEffects.None, 0);
+                        (float)Map.GetTileSize / (float)Rock.textureRock.Width, SpriteEffects.None, 0);
                     }
 
                     // Else if the player wants to build a bomb
