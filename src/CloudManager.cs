@@ -8,7 +8,7 @@ namespace TowerDefense {
     /// <summary>
     /// Drifting background clouds. All of them move with a single wind chosen at Initialize.
     /// </summary>
-    public class CloudManager : Microsoft.Xna.Framework.GameComponent {
+    public class CloudManager : GameComponent {
 
         const int variations = 4;                       // Number of cloud variations
         /// <summary>

@@ -14,39 +14,36 @@ namespace TowerDefense
         /// one row per element, filling Creep.ArrayPoints[col][row]. A value of -1 leaves the cell
         /// without decoration.
         /// </summary>
-        public override void LoadLayer3(System.Xml.XmlTextReader reader)
+        public override void LoadLayer3(XmlTextReader reader)
         {
             // Reallocated on every load, so the paths of a previously loaded map are discarded.
             Creep.ArrayPoints = new int[base.Width][];
             for (int i = 0; i < base.Width; i++)
                 Creep.ArrayPoints[i] = new int[base.Height];
 
-            string sTag = string.Empty;
             int row = 0;
             while (reader.Read())
             {
-                if ((reader.NodeType == System.Xml.XmlNodeType.EndElement) && (reader.Name.Equals("layer", StringComparison.OrdinalIgnoreCase)))
+                if ((reader.NodeType == XmlNodeType.EndElement) && (reader.Name.Equals("layer", StringComparison.OrdinalIgnoreCase)))
                     break;
 
-                if (reader.NodeType == System.Xml.XmlNodeType.Element)
+                if (reader.NodeType == XmlNodeType.Element)
                 {
-                    sTag = reader.Name;
-                    switch (sTag)
+                    switch (reader.Name)
                     {
                         case "RowInfo":
                             // ReadString stops on the row's end tag, so the loop's Read reaches
                             // the next element even when no whitespace lies between them.
-                            string elem = reader.ReadString();
-                            string[] elems = elem.Split(',');
-                            for (int col = 0; col < elems.Length; col++)
+                            string[] tileIndices = reader.ReadString().Split(',');
+                            for (int col = 0; col < tileIndices.Length; col++)
                             {
                                 // int.Parse throws on a non-numeric entry. A row with more entries
                                 // than Width runs past the array.
-                                Creep.ArrayPoints[col][row] = int.Parse(elems[col]);
-                                if (Convert.ToInt32(elems[col]) != -1)
+                                Creep.ArrayPoints[col][row] = int.Parse(tileIndices[col]);
+                                if (Convert.ToInt32(tileIndices[col]) != -1)
                                 {
-                                    Area[col][row].LayoutDecoration = Convert.ToInt32(elems[col]);
-                                    Area[col][row].GroundType = Kali.Library.Ground.KingOfGround.Ground4;
+                                    Area[col][row].LayoutDecoration = Convert.ToInt32(tileIndices[col]);
+                                    Area[col][row].GroundType = Ground.KingOfGround.Ground4;
                                     Area[col][row].Decoration = new Decoration();
 
                                     int colUV = WidthTileSet / tileSize;
@@ -57,7 +54,6 @@ namespace TowerDefense
                                     if (xUV == -1)
                                         xUV = colUV - 1;
                                     int yUV = (Area[col][row].LayoutDecoration - 1) / colUV;
-                                    Rectangle rectangle = new Rectangle(xUV * tileSize, yUV * tileSize, tileSize, tileSize);
                                 }
                             }
                             row++;
@@ -67,7 +63,7 @@ namespace TowerDefense
                 }
             }
 
-            // The base reader continues from the position where this loop stopped.
+            // The base tray reads nothing more here.
             base.LoadLayer3(reader);
         }
 

@@ -63,7 +63,7 @@ namespace TowerDefense
             //otherwise = 255
             else
             {
-                alpha = (byte)255;
+                alpha = 255;
             }
         }
 

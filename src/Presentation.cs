@@ -10,8 +10,6 @@ using Microsoft.Xna.Framework.Input;
 
 using System;
 
-using TowerDefense;
-
 
 
 
@@ -124,15 +122,15 @@ namespace TowerDefense
 
 
 
-            PlayerIndex Player;
+            PlayerIndex pressingPlayer;
 
 
 
             // D or the right shoulder button both count, and only on the frame the press begins;
             // it switches the view between the stats and the waves.
-            if (input.IsNewKeyPress(Keys.D, ControllingPlayer, out Player) ||
+            if (input.IsNewKeyPress(Keys.D, ControllingPlayer, out pressingPlayer) ||
 
-                input.IsNewButtonPress(Buttons.RightShoulder, ControllingPlayer, out Player))
+                input.IsNewButtonPress(Buttons.RightShoulder, ControllingPlayer, out pressingPlayer))
 
             {
                 world.currentDisplayType = world.currentDisplayType == World.DisplayTypes.Waves ? World.DisplayTypes.Stats : World.DisplayTypes.Waves;
@@ -174,7 +172,6 @@ namespace TowerDefense
 
         {
 
-            double elapsedGameTime = gameTime.ElapsedGameTime.TotalSeconds;
 
 
 
@@ -322,9 +319,9 @@ namespace TowerDefense
 
         {
 
-            Texture2D tempActiveType = null;
+            Texture2D otherTypeIcon = null;
 
-            Texture2D tempInactiveType = null;
+            Texture2D currentTypeIcon = null;
 
 
 
@@ -334,17 +331,17 @@ namespace TowerDefense
 
                 case World.DisplayTypes.Stats:
 
-                    tempInactiveType = typeStatsTexture;
+                    currentTypeIcon = typeStatsTexture;
 
-                    tempActiveType = typeWavesTexture;
+                    otherTypeIcon = typeWavesTexture;
 
                     break;
 
                 case World.DisplayTypes.Waves:
 
-                    tempInactiveType = typeWavesTexture;
+                    currentTypeIcon = typeWavesTexture;
 
-                    tempActiveType = typeStatsTexture;
+                    otherTypeIcon = typeStatsTexture;
 
                     break;
 
@@ -352,13 +349,13 @@ namespace TowerDefense
 
 
 
-            // The active texture is assigned and then replaced before use, so only the inactive
-            // icon is ever drawn.
-            Texture2D SelectedType = tempActiveType;
+            // The other type's icon is assigned and then replaced before use, so only the
+            // current type's icon is ever drawn.
+            Texture2D SelectedType = otherTypeIcon;
 
             DrawConnector(spriteBatch);
 
-            SelectedType = tempInactiveType;
+            SelectedType = currentTypeIcon;
 
             // The icon is centred on (1140, 250) by using half its width and height as the origin.
             // If the display type matches neither case, the texture stays null and this draw

@@ -29,7 +29,7 @@ namespace TowerDefense {
         public static Vector2 RandomDirection(float minimumAngle, float maximumAngle) {
             // Angles are in degrees. Subtracting π/2 makes 0° give (0, -1), pointing up the
             // screen.
-            float direction = RandomBetween(MathHelper.ToRadians(minimumAngle), MathHelper.ToRadians(maximumAngle)) - (float)(Math.PI/2);
+            float direction = RandomBetween(MathHelper.ToRadians(minimumAngle), MathHelper.ToRadians(maximumAngle)) - MathHelper.PiOver2;
             return new Vector2((float)Math.Cos(direction),
                 (float)Math.Sin(direction));
         }

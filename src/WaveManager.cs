@@ -241,15 +241,15 @@ namespace TowerDefense
             Vector2 position = new Vector2(736, 32);
             if ((waves.Count != 0) && !displayPopUp)
             {
-                string Time = string.Empty;
+                string timerText = string.Empty;
                 if (waves.Count > 1)
-                    Time = string.Format("Next wave: {0:0.0}", (waves[0].WaveInterval - waves[0].internalTimer));
+                    timerText = string.Format("Next wave: {0:0.0}", (waves[0].WaveInterval - waves[0].internalTimer));
                 else
-                    Time = string.Format("End of level: {0:0.0}", (waves[0].WaveInterval - waves[0].internalTimer));
+                    timerText = string.Format("End of level: {0:0.0}", (waves[0].WaveInterval - waves[0].internalTimer));
                 // The two offset black copies under the orange text give it an outline.
-                spriteBatch.DrawString(WaveManager.gameFont, Time, position, Color.Black, 0, new Vector2(1.0F, 1.0F), 1.0f, SpriteEffects.None, 1.0f);
-                spriteBatch.DrawString(WaveManager.gameFont, Time, position, Color.Black, 0, new Vector2(-1.0F, -1.0F), 1.0f, SpriteEffects.None, 1.0f);
-                spriteBatch.DrawString(WaveManager.gameFont, Time, position, Color.Orange);
+                spriteBatch.DrawString(WaveManager.gameFont, timerText, position, Color.Black, 0, new Vector2(1.0F, 1.0F), 1.0f, SpriteEffects.None, 1.0f);
+                spriteBatch.DrawString(WaveManager.gameFont, timerText, position, Color.Black, 0, new Vector2(-1.0F, -1.0F), 1.0f, SpriteEffects.None, 1.0f);
+                spriteBatch.DrawString(WaveManager.gameFont, timerText, position, Color.Orange);
             }
 
             // The pop-up may still be fading when the last wave has gone.
@@ -276,12 +276,12 @@ namespace TowerDefense
             {
                 if (p.Equals(StartPoint))
                 {
-                    if (!(creep.IsAircraft) && Creep.FoundPaths[index] == null)
+                    if (!creep.IsAircraft && Creep.FoundPaths[index] == null)
                         Creep.FoundPaths[index] = world.pathFinder.FindPath(StartPoint, Creep.EndPoint);
                     if (creep.IsAircraft && Creep.FoundPathsAircraft[index] == null)
                         Creep.FoundPathsAircraft[index] = world.pathFinderAircraft.FindPath(StartPoint, Creep.EndPoint);
 
-                    if (!(creep.IsAircraft))
+                    if (!creep.IsAircraft)
                         creep.foundPath = Creep.FoundPaths[index];
                     if (creep.IsAircraft)
                         creep.foundPath = Creep.FoundPathsAircraft[index];
@@ -296,8 +296,8 @@ namespace TowerDefense
 
             // Pow(-1, 1 or 2) picks a sign of −1 or +1. Each axis is shifted by −15 to +15 pixels,
             // so enemies from the same start point do not stack on one another.
-            creep.Position = new Vector2((float)(creep.Position.X + (Math.Pow(-1.0, (double)RandomMath.Random.Next(1, 3)) * RandomMath.Random.Next(0, 16))),
-                                         (float)(creep.Position.Y + Math.Pow(-1.0, (double)RandomMath.Random.Next(1, 3)) * RandomMath.Random.Next(0, 16)));
+            creep.Position = new Vector2((float)(creep.Position.X + (Math.Pow(-1.0, RandomMath.Random.Next(1, 3)) * RandomMath.Random.Next(0, 16))),
+                                         (float)(creep.Position.Y + Math.Pow(-1.0, RandomMath.Random.Next(1, 3)) * RandomMath.Random.Next(0, 16)));
 
             // Life is truncated to an int. Example: 45 becomes 27 on Easy and 54 on Expert. Any
             // other difficulty keeps the template value.
@@ -336,7 +336,7 @@ namespace TowerDefense
                         (waves[0].WaveInterval - waves[0].internalTimer)), 
                         new Vector2(x + 4, y), Color.White);
                 else
-                    spriteBatch.DrawString(WaveManager.gameFont, string.Format("Current wave", new object[0]), new Vector2((float)(x + 4), (float)y), Color.Black);
+                    spriteBatch.DrawString(WaveManager.gameFont, "Current wave", new Vector2(x + 4, y), Color.Black);
                 y += 40;
                 // The current wave is always drawn in the big format and never selected.
                 DrawWaveCreep(spriteBatch, waves[0], new Vector2(x, y), Color.White, true, false);
@@ -439,7 +439,7 @@ namespace TowerDefense
                 Rainbow = new Color(Color.Yellow, alpha);
             }
 
-            Texture2D creepTexture;
+            Texture2D texture;
 
             // Orange frame 4 pixels wider than the card on each side, drawn under it to mark the
             // selection.
@@ -448,23 +448,23 @@ namespace TowerDefense
 
             spriteBatch.Draw(waveCreepBack, position, Rainbow);
 
-            creepTexture = waveCreepImageBackGroundTexture;
-            spriteBatch.Draw(creepTexture, new Vector2(position.X+4, position.Y + 4), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
+            texture = waveCreepImageBackGroundTexture;
+            spriteBatch.Draw(texture, new Vector2(position.X+4, position.Y + 4), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
            
             // Aircraft draw their overlay under the tinted primary texture. Ground enemies draw it
             // on top.
             if (nextCreep.IsAircraft)
             {
-                creepTexture = Creep.overlayTextures[nextWave.CreepLevel - 1][nextWave.CreepIdentifiant];
-                spriteBatch.Draw(creepTexture, new Vector2(position.X + 4, position.Y + 4), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
+                texture = Creep.overlayTextures[nextWave.CreepLevel - 1][nextWave.CreepIdentifiant];
+                spriteBatch.Draw(texture, new Vector2(position.X + 4, position.Y + 4), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
             }
 
-            creepTexture = Creep.primaryTextures[nextWave.CreepLevel - 1][nextWave.CreepIdentifiant];
-            spriteBatch.Draw(creepTexture, new Vector2(position.X + 4, position.Y + 4), null, new Color(nextCreep.Color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
-            if (!(nextCreep.IsAircraft))
+            texture = Creep.primaryTextures[nextWave.CreepLevel - 1][nextWave.CreepIdentifiant];
+            spriteBatch.Draw(texture, new Vector2(position.X + 4, position.Y + 4), null, new Color(nextCreep.Color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
+            if (!nextCreep.IsAircraft)
             {
-                creepTexture = Creep.overlayTextures[nextWave.CreepLevel - 1][nextWave.CreepIdentifiant];
-                spriteBatch.Draw(creepTexture, new Vector2(position.X + 4, position.Y + 4), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
+                texture = Creep.overlayTextures[nextWave.CreepLevel - 1][nextWave.CreepIdentifiant];
+                spriteBatch.Draw(texture, new Vector2(position.X + 4, position.Y + 4), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
             }
             // The same scaling as in AddNewCreep, so the life shown matches the enemies that
             // spawn.
@@ -481,14 +481,14 @@ namespace TowerDefense
             }
 
             #region Life
-            creepTexture = waveHeartTexture;
-            spriteBatch.Draw(creepTexture, new Vector2(position.X + 40, position.Y + 10), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.25f, SpriteEffects.None, 0.0f);
+            texture = waveHeartTexture;
+            spriteBatch.Draw(texture, new Vector2(position.X + 40, position.Y + 10), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.25f, SpriteEffects.None, 0.0f);
             spriteBatch.DrawString(WaveManager.gameFont, String.Format("{0}", nextCreep.Life), new Vector2(position.X + 60, position.Y + 10), new Color(color, alpha));
             #endregion
 
             #region Gold
-            creepTexture = waveGoldTexture;
-            spriteBatch.Draw(creepTexture, new Vector2(position.X + 140, position.Y + 10), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.25f, SpriteEffects.None, 0.0f);
+            texture = waveGoldTexture;
+            spriteBatch.Draw(texture, new Vector2(position.X + 140, position.Y + 10), null, new Color(color, alpha), 0.0f, Vector2.Zero, 0.25f, SpriteEffects.None, 0.0f);
             spriteBatch.DrawString(WaveManager.gameFont, String.Format("{0}", nextCreep.GoldAward), new Vector2(position.X + 160, position.Y + 10), new Color(color, alpha));
             #endregion
 
@@ -499,21 +499,21 @@ namespace TowerDefense
                 if (Big)
                 {
                     spriteBatch.DrawString(WaveManager.gameFont, "Sensitive: ", new Vector2(position.X + 10, position.Y + 60), new Color(Color.White, alpha), 0, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
-                    if (!(nextCreep.Immune.Laser))
+                    if (!nextCreep.Immune.Laser)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Laser, new Vector2(position.X + 120, position.Y + 60), alpha);
-                    if (!(nextCreep.Immune.Freeze))
+                    if (!nextCreep.Immune.Freeze)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Freeze, new Vector2(position.X + 150, position.Y + 60), alpha);
-                    if (!(nextCreep.Immune.Poison))
+                    if (!nextCreep.Immune.Poison)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Poison, new Vector2(position.X + 180, position.Y + 60), alpha);
-                    if (!(nextCreep.Immune.Air))
+                    if (!nextCreep.Immune.Air)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Air, new Vector2(position.X + 210, position.Y + 60), alpha);
-                    if (!(nextCreep.Immune.Rocket))
+                    if (!nextCreep.Immune.Rocket)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Rocket, new Vector2(position.X + 120, position.Y + 90), alpha);
-                    if (!(nextCreep.Immune.Magic))
+                    if (!nextCreep.Immune.Magic)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Magic, new Vector2(position.X + 150, position.Y + 90), alpha);
-                    if (!(nextCreep.Immune.Zone))
+                    if (!nextCreep.Immune.Zone)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Zone, new Vector2(position.X + 180, position.Y + 90), alpha);
-                    if (!(nextCreep.Immune.Black))
+                    if (!nextCreep.Immune.Black)
                         DrawImmune(spriteBatch, (int)Creep.ImmuneAttributes.Black, new Vector2(position.X + 210, position.Y + 90), alpha);
                 }
                 else

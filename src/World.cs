@@ -607,7 +607,7 @@ namespace TowerDefense
                         if (waveManager.IsEmpty && Creeps.Count == 0)
                         {
                             // On gère le score.
-                            int score = this.score.CreepsDestroyed + (int)this.score.TimeSaved - this.score.AnimalsLost * 200;
+                            int finalScore = this.score.CreepsDestroyed + (int)this.score.TimeSaved - this.score.AnimalsLost * 200;
 
                             // Le score dépend également de la difficulté.
                             switch (gameOptions.Difficulty)
@@ -617,23 +617,23 @@ namespace TowerDefense
                                 // Only a better result than the stored best for that difficulty
                                 // replaces it.
                                 case Difficulties.Easy:
-                                    score = (int)((double)score * 0.6);
-                                    if (score > mapOptionsSaved.ScoreEasyMode)
+                                    finalScore = (int)(finalScore * 0.6);
+                                    if (finalScore > mapOptionsSaved.ScoreEasyMode)
                                     {
-                                        mapOptionsSaved.ScoreEasyMode = score;
+                                        mapOptionsSaved.ScoreEasyMode = finalScore;
                                     }
                                     break;
                                 case Difficulties.Normal:
-                                    if (score > mapOptionsSaved.ScoreNormalMode)
+                                    if (finalScore > mapOptionsSaved.ScoreNormalMode)
                                     {
-                                        mapOptionsSaved.ScoreNormalMode = score;
+                                        mapOptionsSaved.ScoreNormalMode = finalScore;
                                     }
                                     break;
                                 case Difficulties.Expert:
-                                    score = (int)((double)score * 1.2);
-                                    if (score > mapOptionsSaved.ScoreDifficultMode)
+                                    finalScore = (int)(finalScore * 1.2);
+                                    if (finalScore > mapOptionsSaved.ScoreDifficultMode)
                                     {
-                                        mapOptionsSaved.ScoreDifficultMode = score;
+                                        mapOptionsSaved.ScoreDifficultMode = finalScore;
                                     }
                                     break;
                             }
@@ -670,7 +670,7 @@ namespace TowerDefense
                                     // multiple of 6, play moves to map 1 of the next continent.
                                     // For example, MapIndex 5 goes to continent + 1, map 1, while
                                     // MapIndex 3 simply goes to 4.
-                                    bool newContinent = ((int)(gameOptions.MapIndex + 1) % (int)6) == 0;
+                                    bool newContinent = (gameOptions.MapIndex + 1) % 6 == 0;
                                     gameOptions.MapIndex = newContinent ? 1 : gameOptions.MapIndex + 1;
                                     gameOptions.ContinentIndex = newContinent ? gameOptions.ContinentIndex + 1 : gameOptions.ContinentIndex;
                                 }
@@ -689,7 +689,7 @@ namespace TowerDefense
                                 , (int)this.score.TimeSaved
                                 , this.score.AnimalsLost * 200
                                 , gameOptions.Difficulty == Difficulties.Easy ? "0.6" : gameOptions.Difficulty == Difficulties.Expert ? "1.2" : "1"
-                                , score), false, true, Color.Green);
+                                , finalScore), false, true, Color.Green);
                             ScreenManager.AddScreen(mbEndResults, ControllingPlayer);
                             gameIsFinished = true;
                         }
@@ -834,7 +834,7 @@ namespace TowerDefense
                             {
                                 foreach (Rock rock in this.Rocks)
                                 {
-                                    Vector2 newPosition = new Vector2(map.GetMouseCoordinates(this.SelectedPoint).X, map.GetMouseCoordinates(this.SelectedPoint).Y);
+                                    Vector2 newPosition = map.GetMouseCoordinates(this.SelectedPoint);
                                     // As with towers, only the rock on the cursor tile stays
                                     // selected.
                                     rock.IsSelected = false;
@@ -995,22 +995,22 @@ namespace TowerDefense
 
             // The frame is two tiles thick on every side. For example, 32-pixel tiles give
             // 64-pixel borders around the 1000 x 720 area.
-            int WindowHeight = map.Tile_Size * 2;
+            int frameThickness = map.Tile_Size * 2;
 
             // Dessine les fenêtres du haut et du bas
             spriteBatch.Draw(blankTexture,
-                new Rectangle(0, 0, 1000, WindowHeight),
+                new Rectangle(0, 0, 1000, frameThickness),
                                 new Color(Color.Gray, (byte)100));
             spriteBatch.Draw(blankTexture,
-                new Rectangle(0, 720 - WindowHeight, 1000, WindowHeight),
+                new Rectangle(0, 720 - frameThickness, 1000, frameThickness),
                 new Color(Color.Gray, (byte)100));
             spriteBatch.Draw(blankTexture,
-                new Rectangle(0, WindowHeight, WindowHeight, 720 - WindowHeight * 2),
+                new Rectangle(0, frameThickness, frameThickness, 720 - frameThickness * 2),
                 new Color(Color.Gray, (byte)100));
-            // The right border starts at 1008 rather than 1000, so it reaches a few pixels past
+            // The right border ends at 1008 rather than 1000, so it reaches a few pixels past
             // the camera width.
             spriteBatch.Draw(blankTexture,
-                new Rectangle(1008 - WindowHeight, WindowHeight, WindowHeight, 720 - WindowHeight * 2),
+                new Rectangle(1008 - frameThickness, frameThickness, frameThickness, 720 - frameThickness * 2),
                 new Color(Color.Gray, (byte)100));
 
             // Dessine les zones "infranchissables"

@@ -15,7 +15,7 @@ namespace Microsoft.Xna.Framework.Graphics
     }
 
     /// <summary>
-    /// XNA 3.1 device state saving; MonoGame's SpriteBatch never changes state it does not restore.
+    /// XNA 3.1 device state saving; accepted and ignored, as every SpriteBatch.Begin here sets the states it draws with.
     /// </summary>
     public enum SaveStateMode
     {
