@@ -91,10 +91,9 @@ namespace TowerDefense
 
         public void DescribMe( SpriteBatch spriteBatch, int posTextX, int posTextY)
         {
-            Texture2D texture = null;
+            Texture2D texture = Texture;
             Color color = Color.White;
 
-            texture = Texture;
             // The icon is scaled to 64 pixels wide; the text starts 68 pixels to the right of it.
             spriteBatch.Draw(texture, new Vector2(posTextX, posTextY), null, Color.White, 0.0f, Vector2.Zero, 64f / texture.Width, SpriteEffects.None, 0);
 
@@ -111,7 +110,7 @@ namespace TowerDefense
             if (Damage != 0)
                 spriteBatch.DrawString(gameFont, String.Format("Dmg: {0}", Damage), new Vector2(posTextX, posTextY), color);
             else
-                spriteBatch.DrawString(gameFont, String.Format("Paralize during 2s", Damage), new Vector2(posTextX, posTextY), color);
+                spriteBatch.DrawString(gameFont, "Paralize during 2s", new Vector2(posTextX, posTextY), color);
         }
 
         public void DescribMeMore(SpriteBatch spriteBatch, int posTextX, int posTextY)

@@ -14,12 +14,11 @@ namespace TowerDefense {
         const float initialSpeed = 400;
         static Texture2D texture;
         /// <summary>
-        /// This hides the base class's static, so it must be assigned separately. While it is null,
-        /// no trail or explosion is spawned.
+        /// Shared by every freeze projectile; while it is null, no trail or explosion is spawned.
         /// </summary>
-        public static new ParticleEffectManager ParticleEffectManager;
-        protected ParticleEffect retarderTrailEffect;
-        protected Cue retarderCue;
+        public static ParticleEffectManager ParticleEffectManager;
+        protected ParticleEffect freezeTrailEffect;
+        protected Cue freezeCue;
 
         public int FreezeTime {
             get { return freezeTime; }
@@ -34,7 +33,7 @@ namespace TowerDefense {
             // The trail is spawned only while active is false. base.Initialize is called after
             // this check.
             if (!active && ParticleEffectManager != null) {
-                retarderTrailEffect = ParticleEffectManager.SpawnEffect(
+                freezeTrailEffect = ParticleEffectManager.SpawnEffect(
                     ParticleEffectType.FreezeTrail, this);
             }
 
@@ -83,15 +82,15 @@ namespace TowerDefense {
                     ParticleEffectManager.SpawnEffect(ParticleEffectType.FreezeExplosion,
                         Position);
                 }
-                if (retarderCue != null) {
-                    retarderCue.Stop(AudioStopOptions.Immediate);
+                if (freezeCue != null) {
+                    freezeCue.Stop(AudioStopOptions.Immediate);
                     // The cue is stopped, disposed and set to null so it is never stopped or
                     // disposed twice.
-                    retarderCue.Dispose();
-                    retarderCue = null;
+                    freezeCue.Dispose();
+                    freezeCue = null;
                 }
-                if (retarderTrailEffect != null)
-                    retarderTrailEffect.Stop(false);
+                if (freezeTrailEffect != null)
+                    freezeTrailEffect.Stop(false);
             }
             base.Die(source, cleanupOnly);
         }

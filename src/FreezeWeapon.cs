@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace TowerDefense
 {
     /// <summary>
-    /// Represents a slowing down projectile
+    /// A weapon that fires slowing (freeze) projectiles
     /// </summary>
     public class FreezeWeapon : Weapon
     {

@@ -20,12 +20,12 @@ namespace TowerDefense
         protected override void CreateProjectiles(Vector2 direction, Creep creepTarget)
         {
             // 创建LaserProjectile实例创建并将新实例添加到该weapon的子弹集合.
-            LaserProjectile lp = new LaserProjectile(owner, direction, creepTarget);
-            lp.Initialize();
+            LaserProjectile projectile = new LaserProjectile(owner, direction, creepTarget);
+            projectile.Initialize();
             // The upper bound is exclusive in Random.Next, so the + 1 lets damageMax itself be
             // rolled.
-            lp.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
-            owner.Projectiles.Add(lp);
+            projectile.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
+            owner.Projectiles.Add(projectile);
         }
     }
 }

@@ -19,13 +19,13 @@ namespace TowerDefense {
         protected override void CreateProjectiles(
             Vector2 direction,
             Creep creepTarget) {
-            MagicProjectile rocket = new MagicProjectile(
+            MagicProjectile projectile = new MagicProjectile(
                 owner, direction, creepTarget);
-            rocket.Initialize();
+            projectile.Initialize();
             // Random.Next excludes its upper bound, so adding 1 lets damage reach damageMax: 100
             // to 300 inclusive.
-            rocket.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
-            owner.Projectiles.Add(rocket);
+            projectile.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
+            owner.Projectiles.Add(projectile);
         }
     }
 }

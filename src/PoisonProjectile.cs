@@ -10,10 +10,9 @@ namespace TowerDefense {
         const float initialSpeed = 500;
         static Texture2D texture;
         /// <summary>
-        /// This hides the base class's static, so it must be assigned separately. While it is null,
-        /// no trail or explosion is spawned.
+        /// Shared by every poison projectile; while it is null, no trail or explosion is spawned.
         /// </summary>
-        public static new ParticleEffectManager ParticleEffectManager;
+        public static ParticleEffectManager ParticleEffectManager;
         protected ParticleEffect poisonTrailEffect;
         protected Cue poisonCue;
 

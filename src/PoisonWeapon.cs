@@ -19,12 +19,12 @@ namespace TowerDefense
         protected override void CreateProjectiles(Vector2 direction, Creep creepTarget)
         {
             // 创建一个PoisonProjectile子弹实例添加到该weapon的子弹集合.
-            PoisonProjectile pp = new PoisonProjectile( owner, direction, creepTarget);
-            pp.Initialize();
+            PoisonProjectile projectile = new PoisonProjectile( owner, direction, creepTarget);
+            projectile.Initialize();
             // Random.Next treats its upper bound as exclusive, so damageMax + 1 makes damageMax
             // itself possible.
-            pp.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
-            owner.Projectiles.Add(pp);
+            projectile.Damage = RandomMath.Random.Next(damageMin, damageMax + 1);
+            owner.Projectiles.Add(projectile);
         }
     }
 }

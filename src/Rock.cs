@@ -47,7 +47,7 @@ namespace TowerDefense
         /// <summary>
         /// Selection is runtime state, so it is excluded from content serialization.
         /// </summary>
-        [Microsoft.Xna.Framework.Content.ContentSerializerIgnore]
+        [ContentSerializerIgnore]
         public bool IsSelected
         {
             get { return isSelected; }
@@ -55,7 +55,7 @@ namespace TowerDefense
         }
 
         /// <summary>
-        /// The "more" description of the weapon, used for in-game description
+        /// The "more" description of the rock, used for in-game description
         /// </summary>
         public string Description = "Rock allows blocking the way ";
 
@@ -71,36 +71,33 @@ namespace TowerDefense
         /// <summary>
         /// Dessiner Rocher
         /// </summary>
-        /// <param name="gameTime"></param>
+        /// <param name="elapsedTime"></param>
         /// <param name="spriteBatch"></param>
         public void Draw(float elapsedTime, SpriteBatch spriteBatch)
         {
             // Drawn centred on position and scaled so its width equals one map tile. For example,
-            // a 128-pixel texture on 64-pixel tiles draws at scale 0.5.
+            // the 64-pixel rock texture on 32-pixel tiles draws at scale 0.5.
             spriteBatch.Draw(textureRock, position, null,
                 Color.White, 0, new Vector2(textureRock.Width / 2f, textureRock.Height / 2f),
                 Map.GetTileSize / (float)textureRock.Width, SpriteEffects.None, 0.0f);
         }
 
         /// <summary>
-        /// Describing the ancient weapon
+        /// Describing the rock
         /// </summary>
         /// <param name="spriteBatch"></param>
-        /// <param name="description"></param>
         /// <param name="posTextX"></param>
         /// <param name="posTextY"></param>
         public void DescribMe(SpriteBatch spriteBatch, int posTextX, int posTextY)
         {
             Color colorText = Color.White;
-            Texture2D t_AncientWeapon = null;
-
-            t_AncientWeapon = Rock.textureRock;
+            Texture2D texture = textureRock;
 
             // The icon is scaled to 64 pixels wide, drawn from the top-left at the given point.
-            spriteBatch.Draw(t_AncientWeapon,
+            spriteBatch.Draw(texture,
                 new Vector2(posTextX, posTextY), null,
                 Color.White, 0, Vector2.Zero,
-                64.0f / t_AncientWeapon.Width, SpriteEffects.None, 0);
+                64.0f / texture.Width, SpriteEffects.None, 0);
             // The text starts 68 pixels to the right, leaving a 4-pixel gap after the 64-pixel
             // icon.
             posTextX += 68;
@@ -115,10 +112,9 @@ namespace TowerDefense
         }
 
         /// <summary>
-        /// Describing the ancient weapon more
+        /// Describing the rock more
         /// </summary>
         /// <param name="spriteBatch"></param>
-        /// <param name="description"></param>
         /// <param name="posTextX"></param>
         /// <param name="posTextY"></param>
         public void DescribMeMore(SpriteBatch spriteBatch, int posTextX, int posTextY)

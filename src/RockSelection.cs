@@ -17,14 +17,13 @@ namespace TowerDefense
 
         private static SpriteFont gameFont20;
 
-        // Used to do operation on update and length of the selected tower
+        // Used to do operation on update and length of the selected rock
         private int Cost;
 
-        // Use to sell the tower, because we delete the reference
-        // We need one copy
+        // Meant to keep the rock's sell value once the reference is cleared; it is never read
         private int saveCost;
 
-        // Handling of the selected tower
+        // Handling of the selected rock
         private enum Updates { Sell };
         private Updates currentUpdateSelected;
 
@@ -52,10 +51,10 @@ namespace TowerDefense
         {
             PlayerIndex index;
             // ControllingPlayer must have a value, or .Value throws.
-            int myIndex = (int)ControllingPlayer.Value;
+            int playerIndex = (int)ControllingPlayer.Value;
 
-            KeyboardState keyboardState = input.CurrentKeyboardStates[myIndex];
-            GamePadState gamePadState = input.CurrentGamePadStates[myIndex];
+            KeyboardState keyboardState = input.CurrentKeyboardStates[playerIndex];
+            GamePadState gamePadState = input.CurrentGamePadStates[playerIndex];
 
             // Quit
             if (input.IsNewKeyPress(Keys.Escape, ControllingPlayer, out index) ||
@@ -69,7 +68,7 @@ namespace TowerDefense
             {
                 switch (currentUpdateSelected)
                 {
-                    // Sell tower
+                    // Sell rock
                     case Updates.Sell:
                         // Only sets the flag; the sale itself happens in Update.
                         updateSellAsked = true;
@@ -119,7 +118,7 @@ namespace TowerDefense
         {
             // Position of my text
             int posTextX = 1020;
-            int step = 80;
+            int posTextY = 80;
 
             world.presentation.DrawConnector(spriteBatch);
 
@@ -130,14 +129,14 @@ namespace TowerDefense
                 case Updates.Sell:
                     spriteBatch.DrawString(gameFont20,
                                 String.Format("Sell: {0}", Cost),
-                                new Vector2(posTextX + 20, step),
+                                new Vector2(posTextX + 20, posTextY),
                                 Color.Green);
                     break;
             }
-            step = 320;
+            posTextY = 320;
 
             // Texture + Name + Stats + Sell
-            world.rockSelected.DescribMe(spriteBatch, posTextX, step);
+            world.rockSelected.DescribMe(spriteBatch, posTextX, posTextY);
 
             DescribMeMore(world, spriteBatch, posTextX, 520);
         }
@@ -148,7 +147,7 @@ namespace TowerDefense
             {
                 case Updates.Sell:
                     spriteBatch.DrawString(gameFont,
-                                        String.Format("Sell the rock"),
+                                        "Sell the rock",
                                         new Vector2(posTextX, posTextY),
                                         Color.Orange);
                     break;
@@ -174,7 +173,7 @@ namespace TowerDefense
             switch (indexUpdate)
             {
                 // Sell
-                case 0:
+                case (int)Updates.Sell:
                     // Index 0 is Updates.Sell, the only option.
                     texture = textureSellUpdate;
                     spriteBatch.Draw(texture,

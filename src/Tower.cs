@@ -96,7 +96,7 @@ namespace TowerDefense
         }
 
         // Direction from the tower to its target
-        private Vector2 target = Vector2.Zero;
+        private Vector2 targetDirection = Vector2.Zero;
 
         private float scale = 1f;
 
@@ -129,12 +129,12 @@ namespace TowerDefense
         #region Textures
 
         // Images of my towers
-        public static Texture2D[] primaryTextures = new Texture2D[8];
+        public static Texture2D[] primaryTextures = new Texture2D[variations];
 
-        public static Texture2D[] overlayTextures = new Texture2D[8];
+        public static Texture2D[] overlayTextures = new Texture2D[variations];
 
         [ContentSerializerIgnore]
-        public static SpriteSheet[] overlaySpriteSheet = new SpriteSheet[8];
+        public static SpriteSheet[] overlaySpriteSheet = new SpriteSheet[variations];
 
         // Selection image
         private static Texture2D textureSelection = null;
@@ -155,53 +155,53 @@ namespace TowerDefense
 
             // The target is chosen again every frame, so the tower can switch creeps between
             // shots.
-            CreepTarget = IsShootable(Creeps);
+            CreepTarget = FindTarget(Creeps);
             if (CreepTarget != null)
             {
                 // Calcul le vecteur direction du creep
-                target = new Vector2(CreepTarget.Position.X - Position.X, CreepTarget.Position.Y - Position.Y);
+                targetDirection = new Vector2(CreepTarget.Position.X - Position.X, CreepTarget.Position.Y - Position.Y);
             }
             else
             {
                 // A zero vector skips the turning and firing below, because Normalize of zero
                 // would give NaN.
-                target = Vector2.Zero;
+                targetDirection = Vector2.Zero;
             }
 
             // We rotate the tower barrel
-            if (target != Vector2.Zero)
+            if (targetDirection != Vector2.Zero)
             {
                 // Vecteur construit en angle d'Euler + PI/2
                 Vector2 vectorTower = new Vector2((float)Math.Sin(rotation), -(float)Math.Cos(rotation));
                 // This is the facing rotated a quarter turn; the sign of its dot product with the
                 // creep direction tells which way to turn.
-                Vector2 vectorTowerChecked = new Vector2(-vectorTower.Y, vectorTower.X);
+                Vector2 vectorTowerPerpendicular = new Vector2(-vectorTower.Y, vectorTower.X);
 
                 // Angle formé par les vecteurs orientés sur la tour et vers le creep
-                Vector2 vectorCreep = Vector2.Normalize(target);
+                Vector2 vectorCreep = Vector2.Normalize(targetDirection);
                 // Acos gives an angle from 0 to PI with no sign, so the turn direction has to come
                 // from the perpendicular test below. Rounding can take the dot product of the two
                 // unit vectors past 1, hence the clamp.
-                float angleVectorHollowCode = (float)Math.Acos(MathHelper.Clamp(Vector2.Dot(vectorCreep, vectorTower), -1f, 1f));
+                float angleToCreep = (float)Math.Acos(MathHelper.Clamp(Vector2.Dot(vectorCreep, vectorTower), -1f, 1f));
 
-                // > vectorTowerChecked ou <
-                float sign = Vector2.Dot(vectorCreep, vectorTowerChecked) > 0 ? 1f : -1f;
+                // > vectorTowerPerpendicular ou <
+                float sign = Vector2.Dot(vectorCreep, vectorTowerPerpendicular) > 0 ? 1f : -1f;
 
                 // Smooth rotation, but slow
-                if (angleVectorHollowCode > 0.001f)
+                if (angleToCreep > 0.001f)
                 {
                     // The turn speed is 5 radians per second, on either side never more than the
                     // angle left.
-                    rotation += sign * Math.Min(angleVectorHollowCode, elapsedTime * 5f);
+                    rotation += sign * Math.Min(angleToCreep, elapsedTime * 5f);
                 }
 
                 // If the tower is about facing the creep
                 // Fire
-                if (Math.Abs(angleVectorHollowCode) <= Math.PI * 2 / 100f)
+                if (Math.Abs(angleToCreep) <= Math.PI * 2 / 100f)
                 {
                     // Fires only when the barrel points within 2*PI/100, about 0.063 rad or 3.6
                     // degrees, of the creep.
-                    Vector2 direction = Vector2.Normalize(target);
+                    Vector2 direction = Vector2.Normalize(targetDirection);
                     this.Weapon.Fire(direction, CreepTarget);
                 }
             }
@@ -252,7 +252,7 @@ namespace TowerDefense
                 }
 
                 // Bits 0, 1 and 2 of the index select which of R, G and B stay at 255. The other
-                // channels fade from 255 down to 128 as totalTime%2 runs from 0 to 1.
+                // channels fall from 255 (totalTime%2 = 0) through 128 (at 1) to about 1 (near 2).
                 colorWeapon = new Color(
                         (byte)((colorWeaponDisplayed & 1) == 1 ? 255f : 255f - (totalTime % 2) * 127f),
                         (byte)((colorWeaponDisplayed & 2) == 2 ? 255f : 255f - (totalTime % 2) * 127f),
@@ -263,17 +263,14 @@ namespace TowerDefense
             base.Update(elapsedTime);
         }
 
-        // Check all the creeps on the map
-        // Return the best creeps to attack, according to mine: hollowCode parameters
-        // Reference to the creep (class) if the creep suhtable for an attack
-        // Return null if not creeps can be shoot
-        private Creep IsShootable(List<Creep> Creeps)
+        // Returns the creep this tower should attack given its settings, or null if there is none
+        private Creep FindTarget(List<Creep> Creeps)
         {
             // Returns null when the list is empty or no creep passes the range, layer and immunity
             // checks.
             Creep creepTarget = null;
             float bestDistance = float.MaxValue;
-            float distant;
+            float distance;
 
             foreach (Creep creep in Creeps)
                 if (IsInTheRange(creep))
@@ -293,10 +290,10 @@ namespace TowerDefense
                             // in list order is taken and the loop stops.
                             if (ShootTheCloser)
                             {
-                                distant = Vector2.Distance(creep.Position, position);
-                                if (distant < bestDistance)
+                                distance = Vector2.Distance(creep.Position, position);
+                                if (distance < bestDistance)
                                 {
-                                    bestDistance = distant;
+                                    bestDistance = distance;
                                     creepTarget = creep;
                                 }
                             }
@@ -382,17 +379,16 @@ namespace TowerDefense
 
             // Draw the spinning barrel
             // Zone tower
-            if (variation == 6)
+            if (variation == (int)TowerDefense.Variation.Zone)
             {
                 // Cycles through 7 sprite-sheet frames at 15 frames per second; 6 is the zone
                 // tower's variation index.
-                int index = 0;
-                index += ((int)(totalTime * 15)) % 7;
+                int frame = ((int)(totalTime * 15)) % 7;
 
                 spriteBatch.Draw(
                     overlaySpriteSheet[variation].Texture,
                     position,
-                    overlaySpriteSheet[variation].SourceRectangle(index),
+                    overlaySpriteSheet[variation].SourceRectangle(frame),
                     Color.White,
                     rotation,
                     new Vector2(texture.Width / 2f, texture.Height / 2f),
@@ -409,12 +405,11 @@ namespace TowerDefense
 
         public void DescribMe(SpriteBatch spriteBatch, int posTextX, int posTextY)
         {
-            Texture2D texture = null;
+            Texture2D texture = primaryTextures[variation];
 
             Color textColor = Color.White;
 
             // Texture
-            texture = primaryTextures[variation];
             spriteBatch.Draw(texture,
                                 new Vector2(posTextX, posTextY),
                                 null, Color, 0f, Vector2.Zero,

@@ -106,7 +106,7 @@ namespace TowerDefense
             if (input.IsNewKeyPress(Keys.PageUp, ControllingPlayer, out pIndex)
 || input.IsNewButtonPress(Buttons.LeftThumbstickDown, ControllingPlayer, out pIndex))
             {
-                if ((int)currentUpdateSelected < 2)
+                if (currentUpdateSelected < Updates.Sell)
                 {
                     currentUpdateSelected +=1;  
                 }
@@ -120,7 +120,7 @@ namespace TowerDefense
             if (input.IsNewKeyPress(Keys.PageDown, ControllingPlayer, out pIndex)
 || input.IsNewButtonPress(Buttons.LeftThumbstickUp, ControllingPlayer, out pIndex))
             {
-                if ((int)currentUpdateSelected > 0)
+                if (currentUpdateSelected > Updates.Update)
                 {
                     currentUpdateSelected -=1;
                 }
@@ -161,7 +161,7 @@ namespace TowerDefense
                     Cost = world.towerSelected.Sell;
                     break;
             }
-            if (updateAsked == true)
+            if (updateAsked)
             {
                 // Both checks are needed. Without the index check, TowerUpdates would be indexed
                 // past its end. Gold may reach exactly 0.
@@ -179,7 +179,7 @@ namespace TowerDefense
                     // only the difference.
                     world.towerSelected.Price = (int)((world.towerSelected.Weapon.DamageMin + world.towerSelected.Weapon.DamageMax ) / 2
             * (1f / world.towerSelected.Weapon.fireDelay) * (world.towerSelected.Range / 100f) * world.towerSelected.MultiFactor);
-                    if (AudioManager.PlaySounds == true)
+                    if (AudioManager.PlaySounds)
                     {
                         AudioManager.PlayCue("update");
                     }
@@ -201,17 +201,17 @@ namespace TowerDefense
                 // upgrade is not retried every frame.
                 updateAsked = false;
             }
-            if (updateStrategyAsked == true)
+            if (updateStrategyAsked)
             {
                 // Switching targeting is free and always succeeds.
                 world.towerSelected.ShootTheCloser = !world.towerSelected.ShootTheCloser;
                 updateStrategyAsked = false;
-                if (AudioManager.PlaySounds == true)
+                if (AudioManager.PlaySounds)
                 {
                     AudioManager.PlayCue("update");
                 }
             }
-            if (updateSellAsked == true)
+            if (updateSellAsked)
             {
                 world.mapOptions.Gold += world.towerSelected.Sell;
                 // The removal is queued rather than done at once, so the tower leaves the Towers
@@ -226,15 +226,15 @@ namespace TowerDefense
                 // From here on towerSelected is null, and nothing below may read it.
                 world.towerSelected = null;
                 updateSellAsked = false;
-                Creep c = new Creep();
+                Creep pathCreep = new Creep();
                 // Recomputes the shared paths from every start point. The i-th entry of
                 // Creep.FoundPaths is read as the path for the i-th entry of Creep.StartPoints.
-                c.CalcultePathGrid(world, Creep.StartPoints);
+                pathCreep.CalcultePathGrid(world, Creep.StartPoints);
                 foreach (Creep creep in world.Creeps)
                 {
                     // Aircraft are skipped, and so are ground creeps whose InitialPosition matches
                     // no start point.
-                    if (creep.IsAircraft == false)
+                    if (!creep.IsAircraft)
                     {
                         int i = 0;
                         foreach (Point p in Creep.StartPoints)
@@ -243,7 +243,7 @@ namespace TowerDefense
                             {
                                 // A creep still on its start point's shared path takes the new
                                 // shared path. Any other creep gets a path of its own.
-                                if (creep.IsOnSamePath(world, Creep.FoundPaths[i]) == true)
+                                if (creep.IsOnSamePath(world, Creep.FoundPaths[i]))
                                 {
                                     creep.foundPath = Creep.FoundPaths[i];
                                 }
@@ -257,7 +257,7 @@ namespace TowerDefense
                         }
                     }
                 }
-                 if (AudioManager.PlaySounds == true)
+                 if (AudioManager.PlaySounds)
                     {
                         AudioManager.PlayCue("update");
                     }
@@ -266,18 +266,16 @@ namespace TowerDefense
 
         public void Draw(World world, GameTime gameTime, SpriteBatch spriteBatch)
         {
-            double alpha = gameTime.ElapsedGameTime.TotalSeconds;
-            int posTextX = 250;
-            int posTextX2 = 1020;
-            int posTextY2 = 80;
+            int posTextX = 1020;
+            int posTextY = 80;
             Color colorPrice = Color.Orange;
             // The two side icons show the neighbouring actions. Example: with Sell (2) selected,
             // the left icon is (2+2)%3 = 1 (Strategy) and the right icon is (2+1)%3 = 0 (Update).
-            DrawUpdate(world, spriteBatch, ((int)(currentUpdateSelected) + 2) % 3, new Vector2(posTextX + 830, posTextX), 1f, Color.White, 255);
-            DrawUpdate(world, spriteBatch, ((int)(currentUpdateSelected) + 1) % 3, new Vector2(posTextX + 950, posTextX), 1f, Color.White, 255);
+            DrawUpdate(world, spriteBatch, ((int)(currentUpdateSelected) + 2) % 3, new Vector2(1080, 250), 1f, Color.White, 255);
+            DrawUpdate(world, spriteBatch, ((int)(currentUpdateSelected) + 1) % 3, new Vector2(1200, 250), 1f, Color.White, 255);
             world.presentation.DrawConnector(spriteBatch);
             // The selected icon is drawn after the connector and at 1.4 scale, so it sits on top.
-            DrawUpdate(world, spriteBatch, (int)currentUpdateSelected, new Vector2(posTextX + 890, posTextX), 1.4f, Color.White, 255);
+            DrawUpdate(world, spriteBatch, (int)currentUpdateSelected, new Vector2(1140, 250), 1.4f, Color.White, 255);
             switch (currentUpdateSelected)
             {
                 case Updates.Update:
@@ -288,23 +286,23 @@ namespace TowerDefense
                         {
                             colorPrice = Color.Red;
                         }
-                        spriteBatch.DrawString(gameFont20, string.Format("Cost: {0}", Cost), new Vector2(posTextX2 + 20, posTextY2), colorPrice);
+                        spriteBatch.DrawString(gameFont20, string.Format("Cost: {0}", Cost), new Vector2(posTextX + 20, posTextY), colorPrice);
                     }
                     else
-                    {;
-                        spriteBatch.DrawString(gameFont20, string.Format("No update"), new Vector2(posTextX2 + 20, posTextY2), Color.Green);
+                    {
+                        spriteBatch.DrawString(gameFont20, "No update", new Vector2(posTextX + 20, posTextY), Color.Green);
                     }
                     break;
                 case Updates.Strategy:
-                    spriteBatch.DrawString(gameFont20, string.Format("Cost: Free"), new Vector2(posTextX2 + 20, posTextY2), Color.Green);
+                    spriteBatch.DrawString(gameFont20, "Cost: Free", new Vector2(posTextX + 20, posTextY), Color.Green);
                     break;
                 case Updates.Sell:
-                    spriteBatch.DrawString(gameFont20, string.Format("Sell: {0}", Cost), new Vector2(posTextX2 + 20, posTextY2), Color.Green);
+                    spriteBatch.DrawString(gameFont20, string.Format("Sell: {0}", Cost), new Vector2(posTextX + 20, posTextY), Color.Green);
                     break;
             }
-            posTextY2 = 320;
-            world.towerSelected.DescribMe(spriteBatch, posTextX2, posTextY2);
-            DescribMeMore(world, spriteBatch, posTextX2, 520);
+            posTextY = 320;
+            world.towerSelected.DescribMe(spriteBatch, posTextX, posTextY);
+            DescribMeMore(world, spriteBatch, posTextX, 520);
 
         }
         /// <summary>
@@ -313,19 +311,19 @@ namespace TowerDefense
         /// </summary>
         public void DescribMeMore(World world, SpriteBatch spriteBatch, int posTextX, int posTextY)
         {
-            Texture2D text;
+            Texture2D texture;
             if (currentUpdateSelected == Updates.Update)
             {
             if (world.towerSelected.TowerUpdateIndex < world.towerSelected.TowerUpdates.Count)
             {
                 spriteBatch.DrawString(gameFont, string.Format("Next Update {0}/{1}", world.towerSelected.TowerUpdateIndex + 1, world.towerSelected.TowerUpdates.Count), new Vector2(posTextX, posTextY), Color.Orange);
                 posTextY += 20;
-                text = textureUp;
-                spriteBatch.Draw(text, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
+                texture = textureUp;
+                spriteBatch.Draw(texture, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
                 spriteBatch.DrawString(gameFont, string.Format("Range: {0}", world.towerSelected.TowerUpdates[world.towerSelected.TowerUpdateIndex].Range), new Vector2(posTextX + 20, posTextY), Color.Orange);
                 posTextY += 20;
-                text = textureUp;
-                spriteBatch.Draw(text, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
+                texture = textureUp;
+                spriteBatch.Draw(texture, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
                     string strFormat = "Dmg: {0}-{1}";
                     // Freeze and poison weapons use the damage bounds for other effects, so only
                     // the label changes.
@@ -339,53 +337,53 @@ namespace TowerDefense
                     }
                     spriteBatch.DrawString(gameFont, string.Format(strFormat, world.towerSelected.TowerUpdates[world.towerSelected.TowerUpdateIndex].DamageMin, world.towerSelected.TowerUpdates[world.towerSelected.TowerUpdateIndex].DamageMax), new Vector2(posTextX + 20, posTextY), Color.Orange);
                 posTextY += 20;
-                text = textureUp;
-                spriteBatch.Draw(text, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
+                texture = textureUp;
+                spriteBatch.Draw(texture, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
                 spriteBatch.DrawString(gameFont, string.Format("Rate: {0:0.00} ", world.towerSelected.TowerUpdates[world.towerSelected.TowerUpdateIndex].DelayFire), new Vector2(posTextX + 20, posTextY), Color.Orange);
             }
             else
             {
-                    spriteBatch.DrawString(gameFont, string.Format("No update"), new Vector2(posTextX, posTextY), Color.Orange);
+                    spriteBatch.DrawString(gameFont, "No update", new Vector2(posTextX, posTextY), Color.Orange);
                 }
             }
             if (currentUpdateSelected == Updates.Strategy)
             {
-                    spriteBatch.DrawString(gameFont, string.Format("Tower behaviour"), new Vector2(posTextX, posTextY), Color.Orange);
+                    spriteBatch.DrawString(gameFont, "Tower behaviour", new Vector2(posTextX, posTextY), Color.Orange);
                     posTextY += 20;
-                    text = textureUp;
-                    spriteBatch.Draw(text, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
+                    texture = textureUp;
+                    spriteBatch.Draw(texture, new Vector2(posTextX, posTextY), null, Color.White, 0, Vector2.Zero, 0.25f, SpriteEffects.None, 0);
                     spriteBatch.DrawString(gameFont, string.Format("Shoot: {0}", !world.towerSelected.ShootTheCloser ? "The closest" : "The first"), new Vector2(posTextX + 20, posTextY), Color.Orange);
             }
             if (currentUpdateSelected == Updates.Sell)
             {
-                spriteBatch.DrawString(gameFont, string.Format("Sell the tower"), new Vector2(posTextX, posTextY), Color.Orange);
+                spriteBatch.DrawString(gameFont, "Sell the tower", new Vector2(posTextX, posTextY), Color.Orange);
             }
         }
 
         private void DrawUpdate(World world, SpriteBatch spriteBatch, int indexUpdate, Vector2 position, float scale, Color color, byte alpha)
         {
-            Texture2D text;
+            Texture2D texture;
             if (indexUpdate == 0)
             {
-                text = textureUpdate;
-                spriteBatch.Draw(text, position, null, new Color(color, alpha), 0, new Vector2(text.Width / 2, text.Height / 2), scale, SpriteEffects.None, 0);
+                texture = textureUpdate;
+                spriteBatch.Draw(texture, position, null, new Color(color, alpha), 0, new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, 0);
                 // The forbidden mark is drawn when no upgrade is left, or when Update is selected
                 // and Cost is 0 or -1.
-                if ((world.towerSelected.TowerUpdateIndex == world.towerSelected.TowerUpdates.Count)||((Cost == 0 || Cost==-1)&&(int)currentUpdateSelected==0))
+                if ((world.towerSelected.TowerUpdateIndex == world.towerSelected.TowerUpdates.Count)||((Cost == 0 || Cost==-1)&&currentUpdateSelected == Updates.Update))
                 {
-                    text = textureForbidden;
-                    spriteBatch.Draw(text, position, null, new Color(color, alpha), 0, new Vector2(text.Width / 2, text.Height / 2), scale, SpriteEffects.None, 0);
+                    texture = textureForbidden;
+                    spriteBatch.Draw(texture, position, null, new Color(color, alpha), 0, new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, 0);
                 }
             }
             if (indexUpdate == 1)
             {
-                text = textureStrategyUpdate;
-                spriteBatch.Draw(text, position, null, new Color(color, alpha), 0, new Vector2(text.Width / 2, text.Height / 2), scale, SpriteEffects.None, 0);
+                texture = textureStrategyUpdate;
+                spriteBatch.Draw(texture, position, null, new Color(color, alpha), 0, new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, 0);
             }
             if (indexUpdate == 2)
             {
-                text = textureSellUpdate;
-                spriteBatch.Draw(text, position, null, new Color(color, alpha), 0, new Vector2(text.Width / 2, text.Height / 2), scale, SpriteEffects.None, 0);
+                texture = textureSellUpdate;
+                spriteBatch.Draw(texture, position, null, new Color(color, alpha), 0, new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, 0);
                 
             }
            
@@ -393,17 +391,16 @@ namespace TowerDefense
 
         public void DrawCercle(World world, SpriteBatch spriteBatch)
         {
-            var texture =  cercleTexture;
             // The circle is scaled by Range/100: a range of 150 draws the texture at 1.5 times its
             // size.
-            spriteBatch.Draw(cercleTexture, world.towerSelected.Position, null, Color.Blue, 0f, new Vector2((float)cercleTexture.Width / 2.0f, (float)cercleTexture.Height / 2.0f), (float)(world.towerSelected.Range / 100.0f), SpriteEffects.None, 0f);
+            spriteBatch.Draw(cercleTexture, world.towerSelected.Position, null, Color.Blue, 0f, new Vector2(cercleTexture.Width / 2.0f, cercleTexture.Height / 2.0f), world.towerSelected.Range / 100.0f, SpriteEffects.None, 0f);
         }
         public void DrawTarget(World world, SpriteBatch spriteBatch)
         {
             if (world.towerSelected.CreepTarget != null)
             {
-                Texture2D text = textureSelection;
-                spriteBatch.Draw(text, world.towerSelected.CreepTarget.Position, null, Color.LightGreen, 0, new Vector2(text.Width / 2, text.Height / 2), 0.25f, SpriteEffects.None, 0);
+                Texture2D texture = textureSelection;
+                spriteBatch.Draw(texture, world.towerSelected.CreepTarget.Position, null, Color.LightGreen, 0, new Vector2(texture.Width / 2, texture.Height / 2), 0.25f, SpriteEffects.None, 0);
             }
         }
         /// <summary>

@@ -48,17 +48,17 @@ namespace TowerDefense
         protected override void CreateProjectiles(Vector2 direction, Creep creepTarget)
         {
             /// Determine the radians to rotate
-            float accuracyRadians = (float)Math.Acos(Vector2.Dot(new Vector2(0, -1), direction));
+            float directionRadians = (float)Math.Acos(Vector2.Dot(new Vector2(0, -1), direction));
             // Acos only yields 0..pi, so the side is taken from the sign of a perpendicular.
             // Angles run clockwise from straight up: (1,0) gives +pi/2 and (-1,0) gives -pi/2. The
             // direction must be unit length, or Acos can return NaN.
-            accuracyRadians *= Vector2.Dot(new Vector2(0, -1), new Vector2(direction.Y, -direction.X)) > 0 ? 1 : -1;
+            directionRadians *= Vector2.Dot(new Vector2(0, -1), new Vector2(direction.Y, -direction.X)) > 0 ? 1 : -1;
 
             /// Left and Right Projectiles Direction
-            Vector2 leftDirection = new Vector2((float)Math.Sin(accuracyRadians - laserSpreadRadians), -(float)Math.Cos(accuracyRadians - laserSpreadRadians)); 
+            Vector2 leftDirection = new Vector2((float)Math.Sin(directionRadians - laserSpreadRadians), -(float)Math.Cos(directionRadians - laserSpreadRadians)); 
             // Both side beams are rebuilt from the angle with the same (sin, -cos) convention,
             // which maps angle 0 back to (0,-1).
-            Vector2 rightDirection = new Vector2((float)Math.Sin(accuracyRadians + laserSpreadRadians), -(float)Math.Cos(accuracyRadians + laserSpreadRadians));
+            Vector2 rightDirection = new Vector2((float)Math.Sin(directionRadians + laserSpreadRadians), -(float)Math.Cos(directionRadians + laserSpreadRadians));
 
             //////////////////
             /// Load and add center laser beam

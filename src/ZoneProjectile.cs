@@ -8,8 +8,8 @@ using Kali.Library;
 namespace TowerDefense
 {
     /// <summary>
-    /// Projectile that flies at 1200 units per second, is drawn black at 35% scale, and stops its
-    /// own sound cue when it dies.
+    /// An instant hit, created by ZoneWeapon for each creep in range and applied at once. It is
+    /// never added to a tower's projectiles, so it does not move or draw.
     /// </summary>
     public class ZoneProjectile : Projectile
     {

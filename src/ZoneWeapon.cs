@@ -8,14 +8,14 @@ using Microsoft.Xna.Framework.Graphics;
 namespace TowerDefense
 {
     /// <summary>
-    /// Represents a projectile with a blast radius.  
+    /// A weapon that hits every creep within the tower's range.  
     /// This weapon can target multiple creeps.
     /// </summary>
     public class ZoneWeapon : Weapon
     {
         public static ParticleEffectManager ParticleEffectManager;
 
-        protected ParticleEffect zoneTrailEffect;
+        protected ParticleEffect zoneExplosionEffect;
 
         /// <summary>
         /// Constructor.
@@ -35,7 +35,7 @@ namespace TowerDefense
         protected override void CreateProjectiles(Vector2 direction, Creep creepTarget)
         {
             if (ParticleEffectManager != null)
-                zoneTrailEffect = ParticleEffectManager.SpawnEffect(ParticleEffectType.ZoneExplosion, owner.Position);
+                zoneExplosionEffect = ParticleEffectManager.SpawnEffect(ParticleEffectType.ZoneExplosion, owner.Position);
 
             // Every creep within owner.Range is touched at once. These projectiles are never added
             // to owner.Projectiles.
