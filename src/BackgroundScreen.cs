@@ -86,7 +86,7 @@ namespace TowerDefense
             spriteBatch.Draw(backgroundTexture, fullscreen, new Color(fade, fade, fade));
             // The title is drawn about its own centre, turned by -0.15 radians and scaled by 1.1;
             // its X position sits 350 pixels left of the viewport centre.
-            spriteBatch.Draw(backgroundTitleTexture, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - 350, backgroundTitleTexture.Height / 2 + 60), null, new Color(fade, fade, fade), -0.15f, new
+            spriteBatch.Draw(backgroundTitleTexture, new Vector2(viewport.Width / 2 - 350, backgroundTitleTexture.Height / 2 + 60), null, new Color(fade, fade, fade), -0.15f, new
                 Vector2(backgroundTitleTexture.Width / 2, backgroundTitleTexture.Height / 2), 1.1f, SpriteEffects.None, 0);
 
             spriteBatch.End();

@@ -16,7 +16,7 @@ namespace TowerDefense
 
         MenuEntry americaMenuEntry;
         MenuEntry europaMenuEntry;
-        MenuEntry africaMenuEntry;
+        MenuEntry asiaMenuEntry;
         GameOption gameOptions;
         ContentManager content;
         Texture2D worldMapTexture;
@@ -34,19 +34,19 @@ namespace TowerDefense
 
             europaMenuEntry = new MenuEntry("Europe");
             americaMenuEntry = new MenuEntry("Americas");
-            africaMenuEntry = new MenuEntry("Asia");
+            asiaMenuEntry = new MenuEntry("Asia");
 
             MenuEntry backMenuEntry = new MenuEntry("Back");
 
             // Hook up menu event handlers.
             europaMenuEntry.Selected += EuropaMenuEntrySelected;
             americaMenuEntry.Selected += AmericaMenuEntrySelected;
-            africaMenuEntry.Selected += AfricaMenuEntrySelected;
+            asiaMenuEntry.Selected += AsiaMenuEntrySelected;
             backMenuEntry.Selected += OnCancel;
 
             // Add entries to the menu.
             MenuEntries.Add(americaMenuEntry);
-            MenuEntries.Add(africaMenuEntry);
+            MenuEntries.Add(asiaMenuEntry);
 
             // ContinentIndex counts from 1 and selectedEntry from 0, so a stored index of 2
             // highlights the second entry added above.
@@ -98,7 +98,7 @@ namespace TowerDefense
         /// Stores continent index 2. The MapIndex reset rule is the same as in
         /// AmericaMenuEntrySelected.
         /// </summary>
-        void AfricaMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void AsiaMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             if (gameOptions.ContinentIndex != 2)
                 gameOptions.MapIndex = 1;
@@ -144,8 +144,6 @@ namespace TowerDefense
             SpriteFont spriteNormal = ScreenManager.Font;
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Rectangle fullscreen = new Rectangle(0, 0, viewport.Width, viewport.Height);
-
-            byte fade = base.TransitionAlpha;
 
             spriteBatch.Begin();
 

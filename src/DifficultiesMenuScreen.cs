@@ -52,7 +52,7 @@ namespace TowerDefense
         {
                 // The intro cue is stopped only when music is on. It is nulled after disposing, so
                 // it is never disposed twice.
-                if (gameOption.PlayMusic == true && AudioManager.introductionCue != null)
+                if (gameOption.PlayMusic && AudioManager.introductionCue != null)
                 {
                     AudioManager.introductionCue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                     AudioManager.introductionCue.Dispose();
@@ -66,7 +66,7 @@ namespace TowerDefense
 
         void NormalMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            if (gameOption.PlayMusic == true && AudioManager.introductionCue != null)
+            if (gameOption.PlayMusic && AudioManager.introductionCue != null)
             {
                 AudioManager.introductionCue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                 AudioManager.introductionCue.Dispose();
@@ -78,7 +78,7 @@ namespace TowerDefense
 
        void ExpertMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-           if (gameOption.PlayMusic == true && AudioManager.introductionCue != null)
+           if (gameOption.PlayMusic && AudioManager.introductionCue != null)
            {
                AudioManager.introductionCue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                AudioManager.introductionCue.Dispose();
@@ -92,7 +92,7 @@ namespace TowerDefense
 
         public override void Draw(GameTime gameTime)
         {
-            // Update the screen.
+            // Darken the screens beneath this menu.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             Draw(gameTime, new Vector2(800, 300), new Vector2(800, 250));
         }

@@ -31,9 +31,9 @@ namespace TowerDefense {
             // Last page index. The five pages are numbered 0 to 4, so currentPage stays in that
             // range.
             pageMax = 4;
-            // Flag up the popup status of this screen
-            TransitionOnTime = System.TimeSpan.FromSeconds(0.5);
-            TransitionOffTime = System.TimeSpan.FromSeconds(0.5);
+            // Fade in and out over half a second.
+            TransitionOnTime = TimeSpan.FromSeconds(0.5);
+            TransitionOffTime = TimeSpan.FromSeconds(0.5);
             this.gameOptions = gameOptions;
             this.mapOption = mapOption;
             this.mapOptionSaved = mapOptionSaved;
@@ -65,9 +65,8 @@ namespace TowerDefense {
             MenuEntries.Add(help5MenuEntry);
         }
         /// <summary>
-        /// Fill the resources
+        /// Last page index, set in the constructor.
         /// </summary>
-        // Page Maximum
         int pageMax;
         public override void LoadContent() {
             // This screen has its own ContentManager, so UnloadContent frees only these help

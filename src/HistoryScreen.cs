@@ -198,7 +198,7 @@ namespace TowerDefense
             {
                 SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
                 SpriteFont font = historyFont;
-                SpriteFont fontB = ScreenManager.Buttons;
+                SpriteFont buttonsFont = ScreenManager.Buttons;
 
                 // Get the viewport of this display
                 Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
@@ -220,19 +220,19 @@ namespace TowerDefense
                         Color.White, 0, new Vector2(historyTexture[currentPage].Width / 2, 0), 1f, SpriteEffects.None, 1f);
                     // The text and prompt positions are fixed pixel coordinates and do not scale
                     // with the viewport.
-                    spriteBatch.DrawString(font, Kali.Library.StringBuilder.MultiLine(font, historyText[currentPage], 590), new Vector2(345, 500),
+                    spriteBatch.DrawString(font, StringBuilder.MultiLine(font, historyText[currentPage], 590), new Vector2(345, 500),
                    Color.White, 0, new Vector2(0,0), 1f, SpriteEffects.None, 1f);
                 }
 
                 // Single characters from the Buttons font, drawn at 0.4 scale, serve as the icons
                 // beside the Skip and Next labels.
-                spriteBatch.DrawString(fontB, ")", new Vector2(1060, 540),
+                spriteBatch.DrawString(buttonsFont, ")", new Vector2(1060, 540),
                    Color.White, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
                 spriteBatch.DrawString(font, "Skip", new Vector2(1100, 560), Color.White);
 
 
 
-                spriteBatch.DrawString(fontB, "'", new Vector2(1060, 600),
+                spriteBatch.DrawString(buttonsFont, "'", new Vector2(1060, 600),
                    Color.White, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
                 spriteBatch.DrawString(font, "Next", new Vector2(1100, 620), Color.White);
 

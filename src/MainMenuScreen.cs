@@ -137,7 +137,7 @@ namespace TowerDefense
                         this.ScreenManager.TVResizer.Zoom = this.gameOptions.ResizeScreen;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Loading failed, for example because the options file does not exist, so
                     // defaults are created and written back; any failure while saving is swallowed
@@ -148,7 +148,7 @@ namespace TowerDefense
                         if (this.ScreenManager.Device != null && this.ScreenManager.Device.IsConnected)
                             OptionsMenuScreen.DoSaveOptions(this.ScreenManager.Device, this.gameOptions);
                     }
-                    catch (Exception exp)
+                    catch (Exception)
                     {
                     }
                 }

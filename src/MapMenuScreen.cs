@@ -253,11 +253,8 @@ namespace TowerDefense
         #region Updata and Draw
 
         /// <summary>
-        /// Updates the background screen. Unlike most screens, this should not
-        /// transition off even if it has been covered by another screen: it is
-        /// supposed to be covered, after all! This overload forces the
-        /// coveredByOtherScreen parameter to false in order to stop the base
-        /// Update method wanting to transition off.
+        /// Updates the map menu. This overload forces the coveredByOtherScreen
+        /// parameter to false so the menu does not transition off while covered.
         /// </summary>
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
@@ -272,7 +269,7 @@ namespace TowerDefense
         public override void Draw(GameTime gameTime)
         {            
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont spriteFont = ScreenManager.Font;
+            SpriteFont font = ScreenManager.Font;
             SpriteFont spriteFontButton = ScreenManager.Buttons;
             
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
@@ -302,7 +299,6 @@ namespace TowerDefense
                 int indexMap = (gameOptions.ContinentIndex - 1) * 5 + i;
                 if (MapsSaved.Maps[indexMap].Locked)
                 {
-                    Texture2D padlockTexture = this.padlockTexture;
                     spriteBatch.Draw(padlockTexture, 
                                      new Vector2(40.0f, 280.0f + i * 38), 
                                      null, 
@@ -316,27 +312,27 @@ namespace TowerDefense
            
             // draw the option
             spriteBatch.DrawString(spriteFontButton, ")", new Vector2(100.0f, 460.0f), Color.White, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(spriteFont, "Back", new Vector2(140.0f, 480.0f), new Color(Color.White, fade));
+            spriteBatch.DrawString(font, "Back", new Vector2(140.0f, 480.0f), new Color(Color.White, fade));
             spriteBatch.DrawString(spriteFontButton, "'", new Vector2(260.0f, 460.0f), Color.White, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(spriteFont, "Play", new Vector2(300.0f, 480.0f), new Color(Color.White, fade));
+            spriteBatch.DrawString(font, "Play", new Vector2(300.0f, 480.0f), new Color(Color.White, fade));
 
             // draw stars if mode completed
             if (EasyModeFinish[gameOptions.ContinentIndex - 1])
             {
                 spriteBatch.Draw(Medals[0], new Vector2(180.0f, 620.0f), null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
-                spriteBatch.DrawString(spriteFont, "Easy mode finished", new Vector2(220.0f, 620.0f), new Color((byte) 154, (byte)117, (byte)52));
+                spriteBatch.DrawString(font, "Easy mode finished", new Vector2(220.0f, 620.0f), new Color(154, 117, 52));
             }
 
             if (NormalModeFinish[gameOptions.ContinentIndex - 1])
             {
                 spriteBatch.Draw(Medals[1], new Vector2(100.0f, 590.0f), null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
-                spriteBatch.DrawString(spriteFont, "Normal mode finished", new Vector2(140.0f, 590.0f), Color.Silver);
+                spriteBatch.DrawString(font, "Normal mode finished", new Vector2(140.0f, 590.0f), Color.Silver);
             }
 
             if (EasyModeFinish[gameOptions.ContinentIndex - 1] && NormalModeFinish[gameOptions.ContinentIndex - 1])
             {
                 spriteBatch.Draw(Medals[2], new Vector2(140.0f, 560.0f), null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
-                spriteBatch.DrawString(spriteFont, "All modes finished", new Vector2(180.0f, 560.0f), Color.Gold);
+                spriteBatch.DrawString(font, "All modes finished", new Vector2(180.0f, 560.0f), Color.Gold);
             }
 
             spriteBatch.End();
@@ -347,18 +343,16 @@ namespace TowerDefense
         /// <summary>
         /// Draw the sheet corresponding to the menu entry selected
         /// </summary>
-        private void DrawSheet(Int32 menuEntry, Vector2 position, Single scale,byte fade)
+        private void DrawSheet(int entryIndex, Vector2 position, float scale, byte fade)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-
-            Rectangle originalRectangle = new Rectangle(0, 0, 504, 604);
 
             // draw the animal
             Texture2D texture;
                        
-            // menuEntry is 0-based; the content file number is one higher, e.g. index 7 loads
+            // entryIndex is 0-based; the content file number is one higher, e.g. index 7 loads
             // map008.
-            int indexMap = (gameOptions.ContinentIndex - 1) * 5 + menuEntry;
+            int indexMap = (gameOptions.ContinentIndex - 1) * 5 + entryIndex;
 
             // Loaded again on each draw; the ContentManager returns its cached instance after the
             // first load.
@@ -423,7 +417,7 @@ namespace TowerDefense
                 // Sensitivity icons appear only when a creep has at least one immunity; then every
                 // tower it is not immune to is drawn, indices 0 to 7 matching the tower order used
                 // by DrawImmune.
-                bool attKnown = false;
+                bool hasImmunity = false;
                 if (Creep.Creeps[currentWave.CreepLevel - 1][currentWave.CreepIdentifiant].Immune.Laser ||
                     Creep.Creeps[currentWave.CreepLevel - 1][currentWave.CreepIdentifiant].Immune.Freeze ||
                     Creep.Creeps[currentWave.CreepLevel - 1][currentWave.CreepIdentifiant].Immune.Poison ||
@@ -433,10 +427,10 @@ namespace TowerDefense
                     Creep.Creeps[currentWave.CreepLevel - 1][currentWave.CreepIdentifiant].Immune.Zone ||
                     Creep.Creeps[currentWave.CreepLevel - 1][currentWave.CreepIdentifiant].Immune.Black)
                 {
-                    attKnown = true;
+                    hasImmunity = true;
                 }
         
-                if (attKnown)
+                if (hasImmunity)
                 {
 
                     if (!Creep.Creeps[currentWave.CreepLevel - 1][currentWave.CreepIdentifiant].Immune.Laser)
@@ -499,7 +493,7 @@ namespace TowerDefense
             if (Guide.IsTrialMode && Maps.Maps[indexMap].FullVersionOnly)
             {
                 // darken the sheet of the map selected
-                spriteBatch.Draw(blankTexture, new Vector2(position.X - 20, position.Y - 16), new Rectangle?(new Rectangle(0, 0, 600, 600)), new Color(Color.Black, 150));
+                spriteBatch.Draw(blankTexture, new Vector2(position.X - 20, position.Y - 16), new Rectangle(0, 0, 600, 600), new Color(Color.Black, 150));
 
             }
 
@@ -575,7 +569,7 @@ namespace TowerDefense
             }
 
             // determine where
-            Boolean done = false;
+            bool done = false;
             // Walks the saved list in order: once the matching map is updated, the entry right
             // after it is unlocked and the loop stops. Unlocking therefore relies on the saved
             // list being ordered by world then level; the last map of the list unlocks nothing.

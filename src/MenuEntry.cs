@@ -33,11 +33,11 @@ namespace TowerDefense
         float selectionFade;
 
         /// <summary>
-        /// Red channel of the selected entry, swept up and down. sensSelectedColor true means it is
+        /// Red channel of the selected entry, swept up and down. selectedRedRising true means it is
         /// rising.
         /// </summary>
-        byte incSelectedColor;
-        bool sensSelectedColor = true;
+        byte selectedRed;
+        bool selectedRedRising = true;
 
         /// <summary>
         /// Event raised when the menu entry is selected.
@@ -81,13 +81,13 @@ namespace TowerDefense
 
                 // The step is about 200 per second, truncated to a whole byte. At 60 frames per
                 // second, 3.33 becomes 3, and frames shorter than 5 ms add nothing.
-                incSelectedColor += (byte)((sensSelectedColor?1:-1) * (200f * (float)gameTime.ElapsedGameTime.TotalSeconds));
+                selectedRed += (byte)((selectedRedRising?1:-1) * (200f * (float)gameTime.ElapsedGameTime.TotalSeconds));
                 // Reversing direction near 180 and near 2 makes the red pulse between dark and
                 // bright.
-                if (incSelectedColor > 180)
-                    sensSelectedColor = false;
-                if (incSelectedColor < 2)
-                    sensSelectedColor = true;
+                if (selectedRed > 180)
+                    selectedRedRising = false;
+                if (selectedRed < 2)
+                    selectedRedRising = true;
 
 
             }
@@ -117,7 +117,7 @@ namespace TowerDefense
 
             // Modify the alpha to fade text out during transitions.
             if (isSelected)
-                color = new Color(incSelectedColor, 0,0, (int)screen.TransitionAlpha);
+                color = new Color(selectedRed, 0,0, (int)screen.TransitionAlpha);
             else
                 color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
 

@@ -220,7 +220,7 @@ namespace TowerDefense
             }
 
             // Make the menu title slide into place during transitions.
-            Vector2 titleSize = font.MeasureString(menuTitle) / 2;
+            Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
             Color titleColor = Color.Black;
             float titleScale = 1.25f;
 
@@ -232,7 +232,7 @@ namespace TowerDefense
             // With the origin at half the measured size, the title is centred on titlePosition and
             // scaled by 1.25 about that centre.
             spriteBatch.DrawString(font, menuTitle, titlePosition, titleColor, 0,
-                                   titleSize, titleScale, SpriteEffects.None, 0);
+                                   titleOrigin, titleScale, SpriteEffects.None, 0);
 
             // Entries and title share one Begin/End batch.
             spriteBatch.End();

@@ -128,38 +128,35 @@ namespace TowerDefense {
 
             
             // Fade the popup alpha during transitions.
-            Color color = new Color(backgroundColor, TransitionAlpha);
-            Color color2 = new Color(Color.White, TransitionAlpha);
+            Color boxColor = new Color(backgroundColor, TransitionAlpha);
+            Color textColor = new Color(Color.White, TransitionAlpha);
 
             spriteBatch.Begin();
             // Draw the background rectangle.
             spriteBatch.Draw(gradientTexture, outlineRectangle, Color.Black);
-            spriteBatch.Draw(gradientTexture, backgroundRectangle, color);
-            spriteBatch.DrawString(font, message, textPosition, color2);
+            spriteBatch.Draw(gradientTexture, backgroundRectangle, boxColor);
+            spriteBatch.DrawString(font, message, textPosition, textColor);
 
             // Each label sits 50 px right of and 30 px below its button glyph.
             if (includeUsageText) {
-                //Action at
+                // Cancel button glyph and its "No" label.
                 spriteBatch.DrawString(buttonsFont, ")",
-                    new Vector2(usageTextPosition.X, usageTextPosition.Y),
+                    usageTextPosition,
                     new Color(Color.White, TransitionAlpha), 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
-                //Button
                 spriteBatch.DrawString(font, "No",
                     new Vector2(usageTextPosition.X + 50, usageTextPosition.Y + 30),
                     new Color(Color.White, TransitionAlpha), 0, Vector2.Zero, 0.8f, SpriteEffects.None, 1);
 
-                //Back
+                // Select button glyph and its "Yes" label.
                 spriteBatch.DrawString(buttonsFont, "'",
                     new Vector2(usageTextPosition.X + 150, usageTextPosition.Y),
                     new Color(Color.White, TransitionAlpha), 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
-                //Button
                 spriteBatch.DrawString(font, "Yes",
                     new Vector2(usageTextPosition.X + 200, usageTextPosition.Y + 30),
                     new Color(Color.White, TransitionAlpha), 0, Vector2.Zero, 0.8f, SpriteEffects.None, 1);
 
             }
             if (pressAnyKey) {
-                //Button
                 spriteBatch.DrawString(font, "- Press any key -",
                     new Vector2(usageTextPosition.X + 30, usageTextPosition.Y + 20),
                     new Color(Color.Black, TransitionAlpha), 0, Vector2.Zero, 0.8f, SpriteEffects.None, 1);

@@ -34,10 +34,10 @@ namespace TowerDefense
         MenuEntry languageMenuEntry;
         MenuEntry controlsMenuEntry;
         MenuEntry helpMenuEntry;
-        MenuEntry playMusic;
-        MenuEntry playSounds;
-        MenuEntry reziseScreen;
-        MenuEntry showClouds;
+        MenuEntry playMusicMenuEntry;
+        MenuEntry playSoundsMenuEntry;
+        MenuEntry resizeScreenMenuEntry;
+        MenuEntry showCloudsMenuEntry;
 
         GameOption gameOptions;
         MapOption mapOption;
@@ -59,10 +59,10 @@ namespace TowerDefense
             base.IsPopup = isPopup;
 
             this.languageMenuEntry = new MenuEntry(string.Empty);
-            this.playMusic = new MenuEntry(string.Empty);
-            this.playSounds = new MenuEntry(string.Empty);
-            this.reziseScreen = new MenuEntry(string.Empty);
-            this.showClouds = new MenuEntry(string.Empty);
+            this.playMusicMenuEntry = new MenuEntry(string.Empty);
+            this.playSoundsMenuEntry = new MenuEntry(string.Empty);
+            this.resizeScreenMenuEntry = new MenuEntry(string.Empty);
+            this.showCloudsMenuEntry = new MenuEntry(string.Empty);
             this.controlsMenuEntry = new MenuEntry(string.Empty);
             this.helpMenuEntry = new MenuEntry(string.Empty);           
 
@@ -72,10 +72,10 @@ namespace TowerDefense
 
             // Hook up menu event handlers.
             this.languageMenuEntry.Selected += LanguageMenuEntrySelected;
-            this.playMusic.Selected += PlayMusicMenuEntrySelected;
-            this.playSounds.Selected += PlaySoundsMenuEntrySelected;
-            this.reziseScreen.Selected += ResizeScreenMenuEntrySelected;
-            this.showClouds.Selected += ShowCloudsMenuEntrySelected;
+            this.playMusicMenuEntry.Selected += PlayMusicMenuEntrySelected;
+            this.playSoundsMenuEntry.Selected += PlaySoundsMenuEntrySelected;
+            this.resizeScreenMenuEntry.Selected += ResizeScreenMenuEntrySelected;
+            this.showCloudsMenuEntry.Selected += ShowCloudsMenuEntrySelected;
             this.controlsMenuEntry.Selected += ControlsMenuEntrySelected;
             this.helpMenuEntry.Selected += HelpMenuEntrySelected;
             backMenuEntry.Selected += this.OnCancel;
@@ -84,19 +84,19 @@ namespace TowerDefense
             // Add entries to the menu.
             MenuEntries.Add(this.controlsMenuEntry);
             MenuEntries.Add(this.helpMenuEntry);
-            MenuEntries.Add(this.playMusic);
-            MenuEntries.Add(this.playSounds);
-            MenuEntries.Add(this.reziseScreen);
+            MenuEntries.Add(this.playMusicMenuEntry);
+            MenuEntries.Add(this.playSoundsMenuEntry);
+            MenuEntries.Add(this.resizeScreenMenuEntry);
 
         }
 
         private void SetMenuEntryText()
         {
             this.languageMenuEntry.Text = "Language: " + languages[currentLanguage];
-            this.playMusic.Text = "Play Music: " + gameOptions.PlayMusic;
-            this.playSounds.Text = "Play Sounds: " + gameOptions.PlaySounds;
-            this.reziseScreen.Text = "Resize Screen: " + gameOptions.ResizeScreen.ToString() + "%";
-            this.showClouds.Text = "Show Clouds: " + gameOptions.ShowClouds;
+            this.playMusicMenuEntry.Text = "Play Music: " + gameOptions.PlayMusic;
+            this.playSoundsMenuEntry.Text = "Play Sounds: " + gameOptions.PlaySounds;
+            this.resizeScreenMenuEntry.Text = "Resize Screen: " + gameOptions.ResizeScreen.ToString() + "%";
+            this.showCloudsMenuEntry.Text = "Show Clouds: " + gameOptions.ShowClouds;
             this.controlsMenuEntry.Text = "Controls";
             this.helpMenuEntry.Text = "Help";
         }
@@ -127,7 +127,7 @@ namespace TowerDefense
         }
 
         /// <summary>
-        /// Event handler for when the playMusic menu entry is selected.
+        /// Event handler for when the play music menu entry is selected.
         /// </summary>
         void PlayMusicMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
@@ -169,7 +169,7 @@ namespace TowerDefense
         }
 
         /// <summary>
-        /// Event handler for when the playSounds menu entry is selected.
+        /// Event handler for when the play sounds menu entry is selected.
         /// </summary>
         void PlaySoundsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
@@ -179,7 +179,7 @@ namespace TowerDefense
         }
 
         /// <summary>
-        /// Event handler for when the showClouds menu entry is selected.
+        /// Event handler for when the show clouds menu entry is selected.
         /// </summary>
         void ShowCloudsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
@@ -197,7 +197,7 @@ namespace TowerDefense
         void ControlsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // As a popup this screen closes before the child opens; the child gets IsPopup so it
-            // can return to the pause menu.
+            // can return to the options menu.
             if (this.IsPopup)
                 this.ExitScreen();
 
@@ -313,7 +313,7 @@ namespace TowerDefense
             string filename = Path.Combine(container.Path, "saveoptions.jmc");
 
             // A missing file is reported as an exception so callers can fall back to defaults.
-            if (File.Exists(filename) == false)
+            if (!File.Exists(filename))
             {
                 container.Dispose();
                 throw new Exception("File doesn't exist");

@@ -115,13 +115,13 @@ namespace TowerDefense
 
             // Maps are stored five per continent with 1-based indices; continent 2, map 3 gives
             // (2-1)*5 + (3-1) = 7.
-            int mapSelecte = (gameOption.ContinentIndex - 1) * 5 + (gameOption.MapIndex - 1);
+            int mapIndex = (gameOption.ContinentIndex - 1) * 5 + (gameOption.MapIndex - 1);
 
 
 
             LoadingScreen.Load(ScreenManager, true, ControllingPlayer.Value,
 
-                new World(gameOption, Maps.Maps[mapSelecte], mapOptionSaved));
+                new World(gameOption, Maps.Maps[mapIndex], mapOptionSaved));
 
         }
 

@@ -78,7 +78,6 @@ namespace TowerDefense
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             
             Rectangle fullscreen = new Rectangle(0, 0,
@@ -89,7 +88,7 @@ namespace TowerDefense
             spriteBatch.Draw(taldevexGamesTexture, fullscreen, Color.White);
             spriteBatch.End();
 
-            // Si le transition effect 
+            // While transitioning, fade the whole frame towards black.
             if (TransitionPosition > 0)
                 ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);
 
