@@ -12,7 +12,7 @@ using Xunit;
 namespace TowerDefense.Tests
 {
     /// <summary>
-    /// The program's own game, started once for the job tests, with its real content and its
+    /// The program's own game, started once for the menu and level tests, with its real content and its
     /// storage in a temporary folder. Frames are run through the game's components with a
     /// fixed step, and keys reach the top screen through an InputState, as the screen manager
     /// hands them on.

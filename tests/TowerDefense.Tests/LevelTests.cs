@@ -8,9 +8,9 @@ using Xunit;
 namespace TowerDefense.Tests
 {
     /// <summary>
-    /// The jobs inside a level, run through the menus into the real World of map001.
+    /// Play inside a level, run through the menus into the real World of map001.
     /// </summary>
-    public class LevelJobTests
+    public class LevelTests
     {
         readonly GameHarness game = GameHarness.Instance;
 
@@ -204,7 +204,7 @@ namespace TowerDefense.Tests
                     creep.Die(null, false);
                 game.Run(10, 0.05);
             }
-            Assert.StartsWith("You Win", MenuJobTests.Message(game.Top));
+            Assert.StartsWith("You Win", MenuTests.Message(game.Top));
 
             int score = world.score.CreepsDestroyed + (int)world.score.TimeSaved - world.score.AnimalsLost * 200;
             Assert.Equal(0, world.score.AnimalsLost);
@@ -231,7 +231,7 @@ namespace TowerDefense.Tests
             for (int i = 0; i < 100 && game.Top == world; i++)
                 game.Run(10, 0.05);
             Assert.Equal(0, world.mapOptions.Lives);
-            Assert.StartsWith(" Game Over", MenuJobTests.Message(game.Top));
+            Assert.StartsWith(" Game Over", MenuTests.Message(game.Top));
 
             game.Press(Keys.Enter);
             game.Run(60);

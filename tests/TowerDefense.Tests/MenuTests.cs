@@ -9,9 +9,9 @@ using Xunit;
 namespace TowerDefense.Tests
 {
     /// <summary>
-    /// The menu jobs, run through the program's own start and screens.
+    /// The menus, run through the program's own start and screens.
     /// </summary>
-    public class MenuJobTests
+    public class MenuTests
     {
         readonly GameHarness game = GameHarness.Instance;
 
